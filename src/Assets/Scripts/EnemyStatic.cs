@@ -40,6 +40,8 @@ public class EnemyStatic  {
 		NORMAL=0,
 		JUNIOR=1,
 		BOSS=2,
+		SENIOR=0, //NORMAL, as Huangyuanliulangzhe names it
+		GENERAL=0, //NORMAL, as Duyeshou names it
 	}
 		
 	//武器的类型

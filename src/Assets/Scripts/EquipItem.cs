@@ -1,6 +1,7 @@
 public static class EqItemType
 {
-	public static string Weapon = "Weapon";
-	public static string Crystal = "Crystal";
-	public static string Gun = "Gun";
+	public const string Weapon = "Weapon";
+	public const string Crystal = "Crystal";
+	public const string Gun = "Gun";
+	public const string Skin = "Skin";
 }

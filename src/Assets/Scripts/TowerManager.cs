@@ -20,7 +20,7 @@ public class TowerManager : MonoBehaviour {
     }
 
     public void OnCollisionEnter(Collision collision) {
-        if (collision.gameObject.GetComponent<Sword>().Owner.ObjectType == ObjectType.Player) {
+        if (collision.gameObject.GetComponent<Sword>().Owner.ObjectType == OBJECT_TYPE_EW.OBJ_PLAYER) {
             towerHP++;
             GameObject hitEffect = Instantiate(towerBj, transform.position - transform.up, Quaternion.identity) as GameObject;
             Destroy(hitEffect, 0.5f);

@@ -23,7 +23,7 @@ public class Baoxiangopen : MonoBehaviour
 		{
 
 				Sword sword = other.GetComponent<Sword> ();
-				if (sword != null && sword.Owner.ObjectType == ActorType.Player) {
+				if (sword != null && sword.Owner.ObjectType == OBJECT_TYPE_EW.OBJ_PLAYER) {
 						ttarggt.Play ("Take 001");
 						screenPos = GameObject.Find ("CameraPivot").GetComponentInChildren<Camera> ().WorldToViewportPoint (transform.position);
 						int xv = Random.Range (0, 100);

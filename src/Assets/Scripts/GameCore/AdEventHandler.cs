@@ -7,6 +7,7 @@ public class AdEventHandler : MonoBehaviour
 {
 		private static AdEventHandler _instance;
 		InterstitialAd interstitial;
+		const string INTERSTITIAL_ID = "interstitial-ad-unit";
 	
 	public static AdEventHandler Instance {
 		get {
@@ -24,6 +25,14 @@ public class AdEventHandler : MonoBehaviour
 
 		public void RequestInterstitial ()
 		{
+				interstitial = new InterstitialAd (INTERSTITIAL_ID);
+				interstitial.OnAdLoaded += HandleInterstitialLoaded;
+				interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
+				interstitial.OnAdOpening += HandleInterstitialOpened;
+				interstitial.OnAdClosing += HandleInterstitialClosing;
+				interstitial.OnAdClosed += HandleInterstitialClosed;
+				interstitial.OnAdLeavingApplication += HandleInterstitialLeftApplication;
+				interstitial.LoadAd (createAdRequest ());
 		}
 	
 	

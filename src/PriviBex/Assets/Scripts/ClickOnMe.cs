@@ -1494,6 +1494,7 @@ public class ClickOnMe : MonoBehaviour
 
     public void ShareCompleteHandler(string itemID)
     {
-
+        BuyItemEvent row = Buylist.GetComponentsInChildren<BuyItemEvent>(true).FirstOrDefault(b => b.name == itemID);
+        if (row != null) row.ShareCompleteHandler();
     }
 }

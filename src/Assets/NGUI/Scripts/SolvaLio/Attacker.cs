@@ -31,6 +31,12 @@ public class Attacker : IObjectEW
 						this._damage = value;
 				}
 		}
+
+	public override OBJECT_TYPE_EW ObjectType {
+		get {
+			return OBJECT_TYPE_EW.OBJ_WEAPON_SWORD;
+		}
+	}
 	
 	public enum HurtType
 	{

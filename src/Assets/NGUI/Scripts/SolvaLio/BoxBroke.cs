@@ -21,7 +21,7 @@ public class BoxBroke : MonoBehaviour {
         	
 			Sword sword = other.GetComponent<Sword>();
 			
-			if(sword != null && sword.Owner.ObjectType == IObjectEW.Type.PLAYER)
+			if(sword != null && sword.Owner.ObjectType == OBJECT_TYPE_EW.OBJ_PLAYER)
 			{
 		   		ttarggt.Play("Take 001");
 				

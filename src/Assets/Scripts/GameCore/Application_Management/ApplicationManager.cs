@@ -7,6 +7,7 @@ public class ApplicationManager : MonoBehaviour {
 	public bool isTooltipShow = false;
 	
 	private static ApplicationManager _instance; 
+	private GameObject loadingTip; //the shown LoadingTip (Resources/LoadingTip); it destroys itself after ~8 s
 	
 	public static ApplicationManager Instance {
 		get {
@@ -51,8 +52,10 @@ public class ApplicationManager : MonoBehaviour {
 	}
 	
 	public void ShowLoadingTip(){
+		if (loadingTip == null && Resources.Load("LoadingTip") != null) loadingTip = GameObject.Instantiate(Resources.Load("LoadingTip")) as GameObject;
 	}
 	
 	public void HideLoadingTip(){
+		if (loadingTip != null) Destroy(loadingTip);
 	}
 }

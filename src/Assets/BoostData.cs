@@ -1,0 +1,7 @@
+public class BoostData
+{
+    public int ID;
+    public int BuyLimit;
+    public int UnUsedCount;
+    public int BuyCount;
+}

@@ -1,0 +1,5 @@
+public class CrystalData
+{
+    public int CrystalID;
+    public int Equipped;
+}

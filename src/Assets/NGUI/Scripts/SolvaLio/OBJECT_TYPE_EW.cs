@@ -1,0 +1,6 @@
+public enum OBJECT_TYPE_EW
+{
+	OBJ_PLAYER = 0,
+	OBJ_ENEMY,
+	OBJ_WEAPON_SWORD
+}

@@ -1,0 +1,4 @@
+public class SkinData
+{
+    public int SkinID;
+}
