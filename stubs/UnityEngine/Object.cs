@@ -34,7 +34,7 @@ namespace UnityEngine
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null) throw new NotSupportedException("This stand-in instantiates GameObjects and Components only.");
+            if (src == null) { Object o = (Object)original.MemberwiseClone(); o.name += "(Clone)"; return o; }  // an asset
             var map = new Dictionary<Object, Object>();
             Engine.Deferred(() =>  // every field is copied before any Awake of the copies
             {
