@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+// Each test starts from a clean engine, an empty data folder and the game's statics at their start values.
+static class Fresh
+{
+    public static string Engine()
+    {
+        EngineHost.Reset();
+        EngineHost.Output = TextWriter.Null;
+        Soomla.Store.StoreTestBilling.Reset();
+        foreach (Type t in typeof(GameGlobal).Assembly.GetTypes())
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly && !t.IsGenericTypeDefinition && !t.Name.Contains("<"))
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        GameGlobal.IsSwitchSence = true;
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        EngineHost.SetDataFolder(dir);
+        return dir;
+    }
+
+    public static T Add<T>(string name) where T : Component
+    {
+        T c = null;
+        EngineHost.Build(() => c = new GameObject(name).AddComponent<T>());
+        return c;
+    }
+}
