@@ -170,12 +170,7 @@ namespace UnityEngine
             levelTime += dt;
             realTime += 1.0 / 30;
             Input.NextFrame();
-            for (bool more = true; more; )
-            {
-                more = false;
-                foreach (Behaviour b in Live)
-                    if (!b.started && b.live && b is MonoBehaviour) { b.started = more = true; Send(b, "Start"); }
-            }
+            StartPending();
             Phase("Update");
             foreach (Coroutine c in coroutines.ToArray()) if (c.Ready) c.Advance();
             coroutines.RemoveAll(c => c.done);
@@ -191,6 +186,17 @@ namespace UnityEngine
             Phase("OnGUI");
             inFrame = false;
             EndFrame();
+        }
+
+        // Start runs before a behaviour's first Update or physics contact.
+        internal static void StartPending()
+        {
+            for (bool more = true; more; )
+            {
+                more = false;
+                foreach (Behaviour b in Live)
+                    if (!b.started && b.live && b is MonoBehaviour) { b.started = more = true; Send(b, "Start"); }
+            }
         }
 
         // End of a frame: deferred destroys, then a pending LoadLevel.

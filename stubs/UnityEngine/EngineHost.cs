@@ -100,6 +100,7 @@ namespace UnityEngine
                 Print("Contact: no enabled collider on " + PathOf(ca == null || !ca.enabled ? a : b));
                 return;
             }
+            Engine.StartPending();
             bool trigger = ca.isTrigger || cb.isTrigger;
             bool was = Engine.inFrame;
             Engine.inFrame = true;

@@ -1,3 +1,4 @@
+using Xunit;
 using System;
 using System.IO;
 using System.Reflection;
@@ -26,5 +27,29 @@ static class Fresh
         T c = null;
         EngineHost.Build(() => c = new GameObject(name).AddComponent<T>());
         return c;
+    }
+}
+
+// The game as the host starts it: its scenes registered, then `Loading`.
+static class Play
+{
+    public static string Start(string dir = null)
+    {
+        string fresh = Fresh.Engine();
+        Scenes.Register(dir ?? fresh);
+        EngineHost.LoadScene("Loading");
+        return dir ?? fresh;
+    }
+
+    // Frames until the named scene is loaded (at most `frames`).
+    public static void Until(string scene, int frames = 300)
+    {
+        for (int i = 0; i < frames && EngineHost.CurrentScene != scene; i++) EngineHost.Step();
+        Assert.Equal(scene, EngineHost.CurrentScene);
+    }
+
+    public static void NoErrors()
+    {
+        Assert.DoesNotContain(EngineHost.Logged, l => l.StartsWith("EXCEPTION") || l.StartsWith("ERROR"));
     }
 }

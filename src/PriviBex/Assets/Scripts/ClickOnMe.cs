@@ -834,14 +834,14 @@ public class ClickOnMe : MonoBehaviour
             case ShopItem.Weapons:
                 {
                     //获取数据
-                    itemlist = ShopData.Instance.WeaponNameList(out itemdes, out itemstoneprice, out itemgoldprice, out itemdamage, out itembuymax, out itemprefabname, out itemgatenumber);
+                    itemlist = ShopData.Instance.WeaponNameList(out itemdes, out itemgoldprice, out itemstoneprice, out itemdamage, out itembuymax, out itemprefabname, out itemgatenumber);
                     ShopData.Instance.GetMyWeaponList(out myWeaponList, out myWeaponOwnNum);
 
                     currentInHandItemName = ShopInit.Instance.GetWeaponInHand().ToString();
                 } break;
             case ShopItem.Guns:
                 {
-                    itemlist = ShopData.Instance.GunNameList(out itemdes, out itemstoneprice, out itemgoldprice, out itemdamage, out itembuymax, out itemprefabname, out itemgatenumber);
+                    itemlist = ShopData.Instance.GunNameList(out itemdes, out itemgoldprice, out itemstoneprice, out itemdamage, out itembuymax, out itemprefabname, out itemgatenumber);
                     ShopData.Instance.GetMyGunList(out myWeaponList, out myWeaponOwnNum);
 
                     currentInHandItemName = ShopInit.Instance.GetGunInHand().ToString();
@@ -864,7 +864,7 @@ public class ClickOnMe : MonoBehaviour
 
             default: //主要就是用在武器界面上，也是第一个显示出来的对象
                 {
-                    itemlist = ShopData.Instance.WeaponNameList(out itemdes, out itemstoneprice, out itemgoldprice, out itemdamage, out itembuymax, out itemprefabname, out itemgatenumber);
+                    itemlist = ShopData.Instance.WeaponNameList(out itemdes, out itemgoldprice, out itemstoneprice, out itemdamage, out itembuymax, out itemprefabname, out itemgatenumber);
                     ShopData.Instance.GetMyWeaponList(out myWeaponList, out myWeaponOwnNum);
                 } break;
         }

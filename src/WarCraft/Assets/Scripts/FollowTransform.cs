@@ -8,6 +8,10 @@ public class FollowTransform : MonoBehaviour
 
     void LateUpdate()
     {
+        if (targetTransform == null && PlayerLogicManager.Instance() != null)
+        {
+            targetTransform = PlayerLogicManager.Instance().transform;
+        }
         if (targetTransform == null)
         {
             return;

@@ -124,7 +124,7 @@ public class ZCStoreEventHandler : MonoBehaviour
                 case ZCStoreAssets.ZC2_PACK_GEM_TWO_ID: num = 200; break;
                 case ZCStoreAssets.ZC2_PACK_GEM_THREE_ID: num = 480; break;
                 case ZCStoreAssets.ZC2_PACK_GEM_FOUR_ID: num = 1200; break;
-                case ZCStoreAssets.ZC2_PACK_GEM_FIVE_ID: num = 3600; break;
+                case ZCStoreAssets.ZC2_PACK_GEM_FIVE_ID: num = 4000; break;
                 case ZCStoreAssets.ZC2_PACK_GEM_SIX_ID: num = 80; break;
             }
         }
