@@ -16,9 +16,12 @@ public static class Program
         EngineHost.Output = Console.Out;
         Scenes.Register(data);
         EngineHost.LoadScene("Loading");
-        string line;
+        string line, scene = "";
         while ((line = Console.ReadLine()) != null)
+        {
             if (!Commands.Run(line)) break;
+            if (EngineHost.CurrentScene != scene) EngineHost.Print("scene " + (scene = EngineHost.CurrentScene));   // the scene each command ends in
+        }
         return 0;
     }
 }

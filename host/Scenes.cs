@@ -19,7 +19,8 @@ public static class Scenes
         EngineHost.SetScreen(960, 640);
         EngineHost.RegisterScene("Loading", () => Build(Loading));
         EngineHost.RegisterScene("Shop", () => Build(Shop));
-        EngineHost.RegisterScene("HunterSpace", () => Build(HunterSpace));
+        // The camera's target is the player, made at run time: no Inspector reference (FollowTransform finds the player).
+        EngineHost.RegisterScene("HunterSpace", () => { Build(HunterSpace); GameObject.Find("CameraPivot").GetComponent<FollowTransform>().targetTransform = null; });
         EngineHost.Build(Prefabs.Register);
     }
 
@@ -285,7 +286,8 @@ public static class Scenes
     // ---- HunterSpace (gaps §6.5) ----
     static void HunterSpace()
     {
-        Root("SoundManager").AddComponent<SoundManager>();   // before SceneManager: its Awake uses SoundManager.Instance
+        Root("SoundManager").AddComponent<SoundManager>().musicList = new BackgroundMusicList   // before SceneManager: its Awake uses SoundManager.Instance
+            { name = "BackgroundMusicList", _backgroundMusicLabel = new[] { "battle" }, _backgroundMusic = new[] { new AudioClip { name = "battle", length = 60f } } };
         Root("AdEventHandler").AddComponent<AdEventHandler>();
 
         // The camera rig: followed by name (CameraPivot) and by tag (CameraInScene).
@@ -448,6 +450,9 @@ public static class Prefabs
         foreach (string n in Column("Gun", "Name")) { Blank("Gun/" + n); Blank("Gun/" + n + "_left"); }
         GameObject share = Prefab("ShareTip");
         share.AddComponent<ShareCompleteTip>().btnYes = Scenes.Button(share, "btnYes");
+        // The purchase wait (ApplicationManager.ShowLoadingTip): "Loading . . .", gone after its dots.
+        GameObject wait = Prefab("LoadingTip");
+        wait.AddComponent<LoadingTip>().loadingText = Scenes.Label(wait, "Text", "", "LOADING");
         // The exit prompt: no script in src answers it (reported), so its buttons only show.
         GameObject exit = Prefab("ExitGame");
         Scenes.Label(exit, "Text", "Exit the game?");
@@ -568,6 +573,16 @@ public static class Prefabs
         props.AddComponent<SoundEffect>();   // the crate's grandparent
         Prop<BoxBroke>(props, "xiangzi", new Vector3(4, 0, 4)).gameObject.AddComponent<BoxCollider>().isTrigger = true;
         Prop<Baoxiangopen>(props, "baoxiang", new Vector3(-4, 0, 4)).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        // A tower (TowerManager): a solid body that the player's sword charges; its third charge releases towerSkill3.
+        GameObject tower = Scenes.Child(props, "Tower");
+        tower.transform.localPosition = new Vector3(0, 0, 8);
+        tower.AddComponent<CharacterController>();
+        tower.AddComponent<BoxCollider>();
+        var tm = tower.AddComponent<TowerManager>();
+        Clips(tm.animationTarget = tower.AddComponent<Animation>(), 1f, "Charge1_attack", "Charge2_attack", "Charge3_attack");
+        GameObject skill3 = Template(path + "/towerSkill3");
+        Scenes.Child(skill3, "Sword").AddComponent<Sword>().gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        tm.towerSkill3 = Done(skill3);
         Done(map);
     }
     static T Prop<T>(GameObject props, string name, Vector3 at) where T : MonoBehaviour

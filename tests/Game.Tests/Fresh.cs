@@ -15,11 +15,24 @@ static class Fresh
         foreach (Type t in typeof(GameGlobal).Assembly.GetTypes())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsLiteral && !f.IsInitOnly && !t.IsGenericTypeDefinition && !t.Name.Contains("<"))
-                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                    f.SetValue(null, StartValue(f));
         GameGlobal.IsSwitchSence = true;
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         EngineHost.SetDataFolder(dir);
         return dir;
+    }
+
+    // A static field's value as its type's initializer set it (ZCStoreAssets' items), taken before any test changes it.
+    static readonly System.Collections.Generic.Dictionary<FieldInfo, object> starts = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+    static object StartValue(FieldInfo f)
+    {
+        object v;
+        if (!starts.TryGetValue(f, out v))
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(f.DeclaringType.TypeHandle);
+            starts[f] = v = f.GetValue(null);
+        }
+        return v;
     }
 
     public static T Add<T>(string name) where T : Component

@@ -446,6 +446,9 @@ public class BuyItemEvent : MonoBehaviour
                                         }
 
                                         ClickOnMe.Instance.LblPowerBar.Text = count.ToString ();
+                                } else if (a == 7) {
+                                        ShopData.Instance.BuyOnceAccessorySlot ();
+                                        own.gameObject.SetActive (true);
                                 } else if (a > 10) {
                                         ShopInit.Instance.BuySkin (name);
                                         ImgMoney.gameObject.SetActive (false);
