@@ -52,7 +52,7 @@ public class ApplicationManager : MonoBehaviour {
 	}
 	
 	public void ShowLoadingTip(){
-		if (loadingTip == null && Resources.Load("LoadingTip") != null) loadingTip = GameObject.Instantiate(Resources.Load("LoadingTip")) as GameObject;
+		if (loadingTip == null) loadingTip = GameObject.Instantiate(Resources.Load("LoadingTip")) as GameObject;
 	}
 	
 	public void HideLoadingTip(){
