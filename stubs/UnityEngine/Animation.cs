@@ -31,7 +31,6 @@ namespace UnityEngine
         public bool enabled;
         public float length { get { return clip.length; } }
         public static implicit operator bool(AnimationState s) { return (object)s != null; }
-        public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 
         internal void Advance(Animation owner, float dt)
         {
@@ -61,7 +60,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-        public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
         public void AddClip(AnimationClip clip, string newName)
         {
             states.RemoveAll(s => s.name == newName);
@@ -70,7 +68,6 @@ namespace UnityEngine
         }
 
         // Plays at once, stopping the others; a state already playing keeps its time.
-        public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string name)
         {
             AnimationState state = this[name];
@@ -84,11 +81,9 @@ namespace UnityEngine
             return true;
         }
         public void CrossFade(string name) { Play(name); }
-        public void CrossFade(string name, float fadeLength) { Play(name); }
         public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
-        public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 
         internal override void Tick() { foreach (AnimationState s in states.ToArray()) if (s.enabled) s.Advance(this, Time.deltaTime); }
         internal override void Cloned(Component source)

@@ -89,7 +89,6 @@ namespace UnityEngine
         public static void Seed(int seed) { Random.Seed(seed); }
 
         public static void Contact(GameObject a, GameObject b) { Deliver(a, b, "Enter"); }
-        public static void ContactStay(GameObject a, GameObject b) { Deliver(a, b, "Stay"); }
         public static void ContactExit(GameObject a, GameObject b) { Deliver(a, b, "Exit"); }
         // Physics runs inside a frame: a Destroy called by a handler happens when the contact is delivered.
         static void Deliver(GameObject a, GameObject b, string phase)

@@ -15,7 +15,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -33,7 +32,6 @@ namespace UnityEngine
             active = value;
             Engine.RefreshTree(this);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         internal Component Attach(Type t)
         {
@@ -81,7 +79,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!Engine.Message(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -105,5 +102,5 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Live.Where(g => g.tag == tag).ToArray(); }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { RequireReceiver }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         sealed class LocalUser : ILocalUser
         {
-            public bool authenticated { get { return false; } }
             public void Authenticate(Action<bool> callback) { EngineHost.Print("Social: Game Center is not available"); callback(false); }
         }
         static readonly ILocalUser user = new LocalUser();
@@ -30,7 +29,7 @@ namespace UnityEngine
         public static void ShowAchievementsUI() { EngineHost.Print("Social.ShowAchievementsUI: not signed in"); }
     }
 
-    public sealed class AndroidJavaClass : IDisposable
+    public sealed class AndroidJavaClass
     {
         readonly string className;
         public AndroidJavaClass(string className) { this.className = className; }
@@ -38,7 +37,6 @@ namespace UnityEngine
         {
             EngineHost.Print("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args) + "): no Android device");
         }
-        public void Dispose() { }
     }
 }
 
@@ -46,7 +44,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 }

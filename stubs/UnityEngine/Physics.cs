@@ -12,7 +12,7 @@ namespace UnityEngine
     }
     public class BoxCollider : Collider { }
 
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0 }
 
     public sealed class CharacterController : Collider
     {
@@ -20,17 +20,13 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
     }
 
-    public sealed class Rigidbody : Component
-    {
-        public bool isKinematic, useGravity = true;
-    }
+    public sealed class Rigidbody : Component { }
 
     public sealed class Collision
     {
         public readonly Collider collider;
         internal Collision(Collider other) { collider = other; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -45,11 +41,9 @@ namespace UnityEngine
         Vector3 _destination;
         bool hasPath, stopped;
 
-        public Vector3 destination { get { return _destination; } set { SetDestination(value); } }
         public bool SetDestination(Vector3 target) { _destination = target; hasPath = true; return true; }
         public void Stop(bool stopUpdates) { stopped = true; }
         public void Resume() { stopped = false; }
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, _destination) : 0; } }
 
         internal override void Tick()
         {

@@ -94,7 +94,7 @@ namespace UnityEngine
 
     public sealed class Light : Behaviour { }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, LowerRight }
 
     public static class GUI
     {

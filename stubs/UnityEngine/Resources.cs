@@ -59,6 +59,5 @@ namespace UnityEngine
             if (!path.Contains("://") && File.Exists(path)) bytes = File.ReadAllBytes(path);
             else error = "Couldn't open " + url;
         }
-        public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
     }
 }

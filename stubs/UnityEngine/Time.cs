@@ -8,7 +8,6 @@ namespace UnityEngine
         public static float time { get { return (float)Engine.time; } }
         public static float deltaTime { get; internal set; }
         public static float timeSinceLevelLoad { get { return (float)Engine.levelTime; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.realTime; } }
         public static float timeScale = 1;
         public static int frameCount { get; internal set; }
     }
@@ -19,7 +18,7 @@ namespace UnityEngine
         public static int height { get; internal set; } = 640;
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {

@@ -27,8 +27,6 @@ public class AutoSpriteControlBase : MonoBehaviour
         set { data = value; }
     }
 
-    public bool IsHidden { get { return hidden; } }
-
     // Nothing is drawn here, so hiding only records the state.
     public void Hide(bool tf) { hidden = tf; }
 
@@ -54,8 +52,6 @@ public class UIButton : AutoSpriteControlBase
     private float truncatedTop;
 
     // The share of the sprite cut away from the top (0..1), as the cooldown masks set it.
-    public float TruncatedTop { get { return truncatedTop; } }
-
     public void TruncateTop(float pct) { truncatedTop = Mathf.Clamp01(pct); }
 
     // A finger down and up on this button: the input delegates get PRESS, then TAP, then

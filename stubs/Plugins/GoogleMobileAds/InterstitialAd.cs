@@ -51,11 +51,5 @@ namespace GoogleMobileAds.Api
             args.Message = "No ad network here";
             if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, args);
         }
-
-        public bool IsLoaded() { return false; }
-
-        public void Show() { EngineHost.Print("ads: show interstitial " + adUnitId + ": nothing loaded"); }
-
-        public void Destroy() { EngineHost.Print("ads: destroy interstitial " + adUnitId); }
     }
 }
