@@ -19,7 +19,7 @@ public static class Program
         string line, scene = "";
         while ((line = Console.ReadLine()) != null)
         {
-            if (!Commands.Run(line)) break;
+            if (!Commands.Run(line) || EngineHost.Quit) break;
             if (EngineHost.CurrentScene != scene) EngineHost.Print("scene " + (scene = EngineHost.CurrentScene));   // the scene each command ends in
         }
         return 0;

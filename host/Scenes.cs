@@ -453,11 +453,12 @@ public static class Prefabs
         // The purchase wait (ApplicationManager.ShowLoadingTip): "Loading . . .", gone after its dots.
         GameObject wait = Prefab("LoadingTip");
         wait.AddComponent<LoadingTip>().loadingText = Scenes.Label(wait, "Text", "", "LOADING");
-        // The exit prompt: no script in src answers it (reported), so its buttons only show.
+        // The exit prompt (ApplicationManager, Back key).
         GameObject exit = Prefab("ExitGame");
+        var prompt = exit.AddComponent<ExitGame>();
         Scenes.Label(exit, "Text", "Exit the game?");
-        Scenes.Button(exit, "BtnYes");
-        Scenes.Button(exit, "BtnNo");
+        Scenes.Button(exit, "BtnYes", prompt, "ClickYes");
+        Scenes.Button(exit, "BtnNo", prompt, "ClickNo");
 
         // Battle pop-ups and effects.
         GameObject victory = Prefab("Others/Victory");

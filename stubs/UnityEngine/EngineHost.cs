@@ -55,6 +55,7 @@ namespace UnityEngine
             Engine.time = Engine.levelTime = Engine.realTime = 0;
             Engine.scene = "";
             Engine.pendingLoad = null;
+            Quit = false;
             Time.timeScale = 1;
             Time.deltaTime = 0;
             Time.frameCount = 0;
@@ -82,7 +83,9 @@ namespace UnityEngine
             return go;
         }
 
-        public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Frame(); }
+        // Set by Application.Quit: no more frames run, and the host ends.
+        public static bool Quit { get; internal set; }
+        public static void Step(int frames = 1) { for (int i = 0; i < frames && !Quit; i++) Engine.Frame(); }
         public static void SetScreen(int w, int h) { Screen.width = w; Screen.height = h; }
         public static void KeyDown(KeyCode key) { Input.next.Add(key); }
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }

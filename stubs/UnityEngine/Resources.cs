@@ -47,6 +47,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; }
         public static void LoadLevel(string name) { if (Engine.inFrame) Engine.pendingLoad = name; else Engine.Load(name); }
         public static void OpenURL(string url) { EngineHost.Print("Application.OpenURL: " + url); }
+        public static void Quit() { EngineHost.Print("Application.Quit: the program ends"); EngineHost.Quit = true; }
     }
 
     public sealed class WWW

@@ -117,4 +117,25 @@ public class StartTests
         Assert.Equal(new Vector3(0, 0, -500), ExitPrompt().transform.position);
         Play.NoErrors();
     }
+
+    // No closes the prompt and lets the fight go on (and Back opens it again); Yes ends the program.
+    [Fact]
+    public void ExitPromptNoGoesOnAndYesQuits()
+    {
+        Play.Start();
+        Fight();
+        EngineHost.KeyDown(KeyCode.Escape);
+        EngineHost.Step();
+        Commands.Tap(Commands.Find("ExitGame(Clone)/BtnNo"));
+        EngineHost.Step();
+        Assert.Null(ExitPrompt());
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(EngineHost.Quit);
+
+        EngineHost.KeyDown(KeyCode.Escape);
+        EngineHost.Step();
+        Commands.Tap(Commands.Find("ExitGame(Clone)/BtnYes"));
+        Assert.True(EngineHost.Quit);
+        Play.NoErrors();
+    }
 }
