@@ -28,7 +28,7 @@ public static class Program
 
 public static class Commands
 {
-    const string Help = "commands: frames N | tap PATH | send PATH METHOD [ARG] | key NAME | move X Y | contact PATH PATH | show PATH | quit";
+    const string Help = "commands: frames N | tap PATH | send PATH METHOD [ARG] | key NAME | move X Y | contact PATH PATH | leave PATH PATH | show PATH | quit";
 
     // Runs one command line; false for quit.
     public static bool Run(string line)
@@ -46,6 +46,7 @@ public static class Commands
                 case "tap": Tap(Need(w, 1)); return true;
                 case "send": Send(Need(w, 1), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); return true;
                 case "contact": EngineHost.Contact(Need(w, 1), Need(w, 2)); return true;
+                case "leave": EngineHost.ContactExit(Need(w, 1), Need(w, 2)); return true;
                 case "show": Show(Need(w, 1)); return true;
             }
         }

@@ -117,8 +117,7 @@ public static class Scenes
         var uiCamera = Add<Camera>(Root("UICamera"), "Camera");
         uiCamera.tag = "MainCamera";
         Root("AdEventHandler").AddComponent<AdEventHandler>();
-        GameObject lang = Root("LanguageMgr");
-        lang.AddComponent<LanguageMgr>().defaultText = Label(lang, "defaultText");
+        var languageMgr = Root("LanguageMgr").AddComponent<LanguageMgr>();
 
         // ShopUI: ShopInit, StartupGameCenter, ScreenFix, the money bar and the level label.
         GameObject shopUI = Root("ShopUI");
@@ -255,7 +254,7 @@ public static class Scenes
         var ll = langList.AddComponent<LanguageList>();
         ll.languageList = Add<UIScrollList>(langList, "List");
         ll.languageItem = Prefabs.LanguageItem;
-        ll.langText = Label(Button(main, "LangText").gameObject, "Text");
+        languageMgr.defaultText = ll.langText = Label(Button(main, "LangText").gameObject, "Text");   // one label: the current language
         ll.panelList = panels;
 
         GameObject info = Root("PlayerInfo");
@@ -582,8 +581,16 @@ public static class Prefabs
         var tm = tower.AddComponent<TowerManager>();
         Clips(tm.animationTarget = tower.AddComponent<Animation>(), 1f, "Charge1_attack", "Charge2_attack", "Charge3_attack");
         GameObject skill3 = Template(path + "/towerSkill3");
-        Scenes.Child(skill3, "Sword").AddComponent<Sword>().gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        // A solid hit volume, as the player's sword; a released skill (tag SkillBullt) hurts outside the attack window.
+        GameObject skillSword = Scenes.Child(skill3, "Sword");
+        skillSword.tag = "SkillBullt";
+        skillSword.AddComponent<Sword>();
+        skillSword.AddComponent<BoxCollider>();
         tm.towerSkill3 = Done(skill3);
+        // A camera zone (CameraController): leaving it turns the camera.
+        GameObject zone = Scenes.Child(map, "CameraZone");
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<CameraController>()._angle = 90;
         Done(map);
     }
     static T Prop<T>(GameObject props, string name, Vector3 at) where T : MonoBehaviour
@@ -684,6 +691,7 @@ public static class Prefabs
         ec._offset = Scenes.Child(e, "offset").transform;
         ec._offset.localPosition = new Vector3(0, 0, 1);
         GameObject coin = Template("Enemy/" + kind + "/drop");
+        coin.AddComponent<BoxCollider>().isTrigger = true;   // picked up as DropMoney is; first, as the collider that contacts find
         coin.AddComponent<CharacterController>();
         coin.AddComponent<AutoDrop>().tt = coin.AddComponent<DropObject>();
         ec._dropPrefab = coin;

@@ -262,6 +262,10 @@ public class BattleTests
         Assert.False(tower.GetComponent<CharacterController>().enabled);
         GameObject skill = GameObject.Find("towerSkill3(Clone)");
         Assert.Equal(p.PlayerDamage / 4, skill.GetComponentInChildren<Sword>().Damage);
+        EnemyController enemy = EngineHost.Roots.Select(g => g.GetComponent<EnemyController>()).First(e => e != null);
+        float hp = enemy.HitPoint;
+        EngineHost.Contact(skill.GetComponentInChildren<Sword>().gameObject, enemy.gameObject);   // the skill hurts the enemies
+        Assert.True(enemy.HitPoint < hp);
         Play.NoErrors();
     }
 
@@ -275,15 +279,7 @@ public class BattleTests
         p.transform.position = new Vector3(3, 0, 7);
         EngineHost.Step();
         Assert.Equal(new Vector3(3, 0, 7), follow.transform.position);
-        CameraController zone = null;
-        EngineHost.Build(() =>
-        {
-            zone = new GameObject("CameraZone").AddComponent<CameraController>();
-            zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-            zone._angle = 90;
-        });
-        EngineHost.Step();
-        EngineHost.ContactExit(zone.gameObject, p.gameObject);
+        Commands.Run("leave S1G3(Clone)/CameraZone Player_Sword(Clone)");   // the map's zone
         EngineHost.Step();
         Assert.Equal(90f, follow.transform.rotation.eulerAngles.y, 2);
         EngineHost.Step(85);   // the black screen fades out over 6 s, then is hidden

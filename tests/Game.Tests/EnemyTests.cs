@@ -179,6 +179,10 @@ public class EnemyTests
         Assert.Equal(exp + 2 * 13, Exp());
         GameObject coin = EngineHost.Roots.Single(g => g.name == "drop(Clone)");
         Assert.Equal(wave[0].CoinNum, coin.GetComponent<DropObject>().CoinNum);
+        int coins = ShopData.Instance.GetCoin();
+        EngineHost.Contact(PlayerLogicManager.Instance().gameObject, coin);   // the hunter picks the coins up
+        Assert.Equal(coins + wave[0].CoinNum, ShopData.Instance.GetCoin());
+        Assert.True(coin == null);
         Step(50);
         Assert.All(wave, x => Assert.Equal(sm.SceneManagerTransform, x.transform.parent));
         Assert.All(wave, x => Assert.False(x.gameObject.activeSelf));

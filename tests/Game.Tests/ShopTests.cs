@@ -44,6 +44,7 @@ public class ShopTests
     public void TheShopOpensOnThePanelTheLastSceneChoseAndEachFirstVisitHintShowsOnce()
     {
         Shop(2);   // back from a fight to the skills
+        Assert.Equal("English", Text("Panel1/LangText/Text"));   // the language button shows the current language
         Assert.True(F("TabList/Tab3").GetComponent<UIPanelTab>().Value);
         Assert.True(On("ClickEvent/FirstSkill"));
         Assert.Equal(0, PlayerPrefs.GetInt("GoShop"));

@@ -29,6 +29,7 @@ public class TowerManager : MonoBehaviour {
                 Sword[] swords = skill.GetComponentsInChildren<Sword>();
                 for (int i = 0; i < swords.Length; i++) {
                     swords[i].Damage = PlayerLogicManager.Instance().PlayerDamage / 4;
+                    swords[i].Owner = PlayerLogicManager.Instance();
                 }
                 Destroy(skill, 3.5f);
                 animationTarget.Play("Charge3_attack");
