@@ -39,6 +39,7 @@ public class ShopData : MonoBehaviour
       new GameObject(typeof(TxtToJsonObject).Name).AddComponent<TxtToJsonObject>();
       GameObject go_dt = GameObject.Find("TxtToJsonObject");
       TJO = go_dt.GetComponent<TxtToJsonObject>();
+      SceneManager.EnemyKillCount = GetKilledCount(); //累计杀怪数量从存档接着数
     } else {
 			Destroy(this);
     }

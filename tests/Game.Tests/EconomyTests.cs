@@ -138,6 +138,48 @@ public class EconomyTests
         Play.NoErrors();
     }
 
+    // The battle's kill counter goes on from the saved total after a restart.
+    [Fact]
+    public void TwoWonGatesOnTwoStartsAddUpTheirKills()
+    {
+        string dir = Started();
+        for (int start = 0; start < 2; start++)
+        {
+            if (start > 0)
+            {
+                Started(dir);
+                Arrive("Shop");
+                PlayerPrefs.SetInt("Gate", 1);
+                GameGlobal.GoFight();
+            }
+            Arrive("HunterSpace");
+            Commands.Tap(Commands.Find("UI/Tutorial/FirstGoFight/pic/close"));   // the tutorial's pause ends
+            SceneManager.EnemyKillCount += 11;   // the gate's kills
+            GameGlobal.Victory();
+            Play.Until("Shop");
+            EngineHost.Step();   // the shop's start: no longer a first start
+        }
+        Assert.Equal(22, ShopData.Instance.GetKilledCount());
+        Play.NoErrors();
+    }
+
+    // A paid pack removes the ads: no interstitial is requested in the battle, nor shown on leaving it.
+    [Fact]
+    public void NoInterstitialAfterAPaidPack()
+    {
+        Started();
+        Arrive("Shop");
+        StoreTestBilling.CompletePurchase("packcoin_one");
+        EngineHost.Logged.Clear();
+        GameGlobal.GoFight();
+        Arrive("HunterSpace");
+        Commands.Tap(Commands.Find("FirstGoFight").transform.Find("pic").gameObject);
+        foreach (string b in new[] { "UI/BtnPause", "UI/GameSet/BtnExit", "UI/Exit/BtnYes" }) Commands.Tap(Commands.Find(b));
+        Arrive("Shop");
+        Assert.DoesNotContain(EngineHost.Logged, l => l.StartsWith("ads:") || l.Contains("onShowInteristitial"));
+        Play.NoErrors();
+    }
+
     [Fact]
     public void FinishingAGateUnlocksTheNextAndOnlyTheLastOneFinishesTheGame()
     {

@@ -172,6 +172,26 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheCrystalSlotRowShowsTheSlotsAndIsSoldOutAtTen()
+    {
+        Shop();
+        for (int i = 0; i < 8; i++) ShopData.Instance.BuyOnceAccessorySlot();   // 9 slots
+        ShopData.Instance.BuyStone(100);
+        Tap("PanelList/ShopPanel/BtnPowerUps");
+        Assert.Equal("Own:9", Row("PowerUpList", "7").LblCount.text);
+        Buy("PowerUpList", "7");   // 50 gems
+        Assert.Equal("Own:10", Row("PowerUpList", "7").LblCount.text);
+        Assert.Equal("BTN_SOLD_OUT", Row("PowerUpList", "7").LblBuy.textId);
+        Enter(0);
+        Tap("PanelList/ShopPanel/BtnPowerUps");
+        Assert.Equal("BTN_SOLD_OUT", Row("PowerUpList", "7").LblBuy.textId);
+        Buy("PowerUpList", "7");
+        Assert.Equal(70, Gems);
+        Assert.Equal(10, ShopData.Instance.GetAccessorySlotCount());
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void BankUpsellAndDiscountPacksGoToTheStoreAndUnpaidCreditNothing()
     {
         Shop();
@@ -196,12 +216,17 @@ public class ShopTests
     [Fact]
     public void TheDailyRewardTheFreeGemsForRatingAndTheNewWeaponTipAfterAVictory()
     {
-        Shop();
-        PlayerPrefs.SetInt("daycount", 3);   // nothing in src counts the days or shows the reward (gaps: daycount)
-        F("ClickEvent/Today").SetActive(true);
+        Shop();   // the day's first shop start: day 1's reward
+        Assert.True(On("ClickEvent/Today"));
         Tap("ClickEvent/Today/BtnGet");
-        Assert.Equal(3000, Coins);
+        Assert.Equal(2500, Coins);
         Assert.False(On("ClickEvent/Today"));
+        Enter(0);   // the same day: no reward
+        Assert.False(On("ClickEvent/Today"));
+        PlayerPrefs.SetString("Today", "");   // a new day
+        Enter(0);
+        Assert.True(On("ClickEvent/Today"));
+        Assert.Equal(2, PlayerPrefs.GetInt("daycount"));
 
         for (int gate = 1; gate < 4; gate++) ShopData.Instance.NextGate(1, gate);
         PlayerPrefs.SetInt("Gate", 4);

@@ -447,7 +447,12 @@ public class BuyItemEvent : MonoBehaviour
 
                                         ClickOnMe.Instance.LblPowerBar.Text = count.ToString ();
                                 } else if (a == 7) {
-                                        ShopData.Instance.BuyOnceAccessorySlot ();
+                                        int count = ShopData.Instance.BuyOnceAccessorySlot ();
+                                        if (count >= 10) {
+                                                SetBtnText ("BTN_SOLD_OUT");
+                                        } else {
+                                                SetBtnText ("BTN_BUY");
+                                        }
                                         own.gameObject.SetActive (true);
                                 } else if (a > 10) {
                                         ShopInit.Instance.BuySkin (name);

@@ -25,6 +25,7 @@ public class AdEventHandler : MonoBehaviour
 
 		public void RequestInterstitial ()
 		{
+				if (!ZCStoreEventHandler.Instance.IsShowAds ()) return; //已去除广告
 				interstitial = new InterstitialAd (INTERSTITIAL_ID);
 				interstitial.OnAdLoaded += HandleInterstitialLoaded;
 				interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -47,6 +48,7 @@ public class AdEventHandler : MonoBehaviour
 	
 	public void ShowInterstitial ()
 	{
+		if (!ZCStoreEventHandler.Instance.IsShowAds ()) return; //已去除广告
 		AndroidJavaClass jc = new AndroidJavaClass("com.gamemenu.engine.SDK");
 		jc.CallStatic("onShowInteristitial");
 	}

@@ -195,6 +195,23 @@ public class ClickOnMe : MonoBehaviour
                 }
             }
         }
+
+        ShowToday();
+    }
+
+    /// <summary>
+    /// 每天第一次进入商店显示每日奖励
+    /// </summary>
+    private void ShowToday()
+    {
+        string lastDayDate = PlayerPrefs.GetString("Today");
+        if (lastDayDate != System.DateTime.Today.ToShortDateString())
+        {
+            PlayerPrefs.SetString("Today", System.DateTime.Today.ToShortDateString());
+            PlayerPrefs.SetInt("daycount", PlayerPrefs.GetInt("daycount") + 1);
+            GameObject.FindWithTag("ShowPlayerMgr").GetComponent<ShowPlayerManage>().SetPlayerVisible(false);
+            Today.SetActive(true);
+        }
     }
 
     /// <summary>
@@ -1218,6 +1235,11 @@ public class ClickOnMe : MonoBehaviour
                         case 3:
                             {
                                 itemnumber = ShopData.Instance.GetPowerBarNum();
+                                break;
+                            }
+                        case 7:
+                            {
+                                itemnumber = ShopData.Instance.GetAccessorySlotCount();
                                 break;
                             }
                     }
