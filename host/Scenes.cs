@@ -679,7 +679,13 @@ public static class Prefabs
         model.AddComponent<AnimationEventSetting>()._eventData = Text(kind + "_events",
             "attack 9 StartAttack 0\nattack 21 StopAttack 0\nattackk 9 StartAttack 0\nattackk 21 StopAttack 0\nskill3_01 15 StartSkill binglongshouskill3_01\n");
         Scenes.Child(model, "body").AddComponent<Renderer>().gameObject.tag = "OnHurt";
-        if (kind == "bingyichong") Scenes.Child(e, "bingyichong");
+        if (kind == "bingyichong")
+        {
+            Scenes.Child(e, "bingyichong");
+            // The bomb leaves the hand and flies forward and down to the ground.
+            Transform hand = ((BingyichongAction)ec).spwanBomb = Scenes.Child(e, "spwanBomb").transform;
+            hand.localPosition = new Vector3(0, 1.5f, 0);
+        }
         Scenes.Child(e, "bloodBarPos").transform.localPosition = new Vector3(0, 2.5f, 0);
         foreach (string blade in new[] { "blade", "bladeleft" })
         {

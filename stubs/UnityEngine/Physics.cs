@@ -16,8 +16,15 @@ namespace UnityEngine
 
     public sealed class CharacterController : Collider
     {
-        public bool isGrounded { get { return true; } }
-        public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
+        // The ground is the plane y = 0: a controller on it is grounded, and Move does not take it below.
+        public bool isGrounded { get { return transform.position.y <= 0; } }
+        public CollisionFlags Move(Vector3 motion)
+        {
+            Vector3 p = transform.position + motion;
+            if (p.y < 0) p.y = 0;
+            transform.position = p;
+            return CollisionFlags.None;
+        }
     }
 
     public sealed class Rigidbody : Component { }

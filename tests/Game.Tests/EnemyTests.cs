@@ -198,6 +198,53 @@ public class EnemyTests
         Play.NoErrors();
     }
 
+    // A sword hit does not stun a binglongshou of the waves (JUNIOR): it comes on and fights.
+    [Fact]
+    public void AHitBinglongshouFightsOn()
+    {
+        PlayerLogicManager player = Fight(1, 3);
+        EnemyController e = Reach("binglongshou", EnemyStatic.EnemyType.JUNIOR);
+        Assert.NotNull(e);
+        player.transform.position = e.transform.position + new Vector3(0, 0, -8);
+        Shoot(e, 10);
+        float nearest = 8;
+        for (int i = 0; i < 300; i++)
+        {
+            player.HitPoint = player.HitPointMax;
+            Step();
+            nearest = Mathf.Min(nearest, Vector3.Distance(e.transform.position, player.transform.position));
+        }
+        Assert.True(nearest < 2f, "came no nearer than " + nearest);
+        Play.NoErrors();
+    }
+
+    // The bingyichong's bomb leaves its hand, lands ahead of it and bursts there: the hunter within 2 is hurt.
+    [Fact]
+    public void TheBingyichongsBombLandsAheadAndHurtsWithinItsRadius()
+    {
+        PlayerLogicManager player = Fight(1, 1);
+        EnemyController e = Reach("bingyichong", EnemyStatic.EnemyType.NORMAL);
+        GameObject bomb = null;
+        for (int i = 0; i < 900 && bomb == null; i++)
+        {
+            player.HitPoint = player.HitPointMax;
+            Step();
+            bomb = GameObject.Find("bomb(Clone)");
+        }
+        Vector3 from = e.transform.position;
+        e.gameObject.SetActive(false);
+        player.transform.position = new Vector3(100, 0, 100);
+        GameObject burst = null;
+        for (int i = 0; i < 60 && burst == null; i++) { Step(); burst = GameObject.Find("bombLuodi(Clone)"); }
+        Vector3 at = burst.transform.position;
+        Assert.InRange(Vector3.Distance(new Vector3(from.x, 0, from.z), new Vector3(at.x, 0, at.z)), 2f, 3f);
+        player.transform.position = new Vector3(at.x + 1.5f, 0, at.z);
+        player.HitPoint = player.HitPointMax;
+        Step(100);
+        Assert.Equal(e.damage, player.HitPointMax - player.HitPoint, 2);
+        Play.NoErrors();
+    }
+
     static int Exp() { return ShopData.TJO.PlayerDictionary["1"].GetField("Exp").n; }
     static float FullBar() { return ((GameObject)Resources.Load("host/BloodBarNormal")).GetComponent<EZBloodBar>().fill.localScale.x; }
 

@@ -93,4 +93,48 @@ public class EngineJobsTests
         Assert.True(enemy == null);
         Assert.False(player == null);
     }
+
+    [Fact]
+    public void AnimationSpeedSetsItsClipsSpeed()
+    {
+        AnimationSpeed speed = null;
+        EngineHost.Build(() =>
+        {
+            GameObject go = new GameObject("Effect");
+            Animation anim = go.AddComponent<Animation>();
+            anim.AddClip(new AnimationClip { name = "spin", length = 1f }, "spin");
+            speed = go.AddComponent<AnimationSpeed>();
+            speed.animationTarget = anim;
+            speed.speed = 0.5f;
+        });
+        EngineHost.Step(1);
+        Assert.Equal(0.5f, speed.animationTarget["spin"].speed);
+    }
+
+    [Fact]
+    public void HudunFollowPlayerKeepsItsObjectOnThePlayer()
+    {
+        Play.Start();
+        Play.Until("HunterSpace");
+        HudunFollowPlayer shield = Fresh.Add<HudunFollowPlayer>("hudun");
+        PlayerLogicManager.Instance().transform.position = new Vector3(3, 0, 4);
+        EngineHost.Step(1);
+        Assert.Equal(new Vector3(3, 0, 4), shield.transform.position);
+    }
+
+    [Fact]
+    public void CreateBombFliesForwardDropsItsBombAfterOneAndAHalfSecondsAndGoes()
+    {
+        GameObject bomb = EngineHost.Prefab("bomb");
+        CreateBomb thrower = null;
+        EngineHost.Build(() => (thrower = new GameObject("Thrower").AddComponent<CreateBomb>()).bomb = bomb);
+        EngineHost.Step(30);
+        Assert.Equal(3f, thrower.transform.position.z, 2);
+        EngineHost.Step(16);
+        Assert.True(thrower == null);
+        GameObject dropped = GameObject.Find("bomb(Clone)");
+        Assert.Equal(4.5f, dropped.transform.position.z, 1);
+        EngineHost.Step(91);
+        Assert.True(dropped == null);
+    }
 }
