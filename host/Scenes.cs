@@ -703,13 +703,14 @@ public static class Prefabs
         ec._dropPrefab = coin;
 
         foreach (FieldInfo f in ai.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Where(f => f.FieldType == typeof(GameObject)))
-            f.SetValue(ec, f.Name == "duyeshou" ? Resources.Load("Enemy/duyeshou") : Skill(kind, f.Name));
+            f.SetValue(ec, f.Name == "duyeshou" ? Resources.Load("Enemy/duyeshou") : Skill(kind, f.Name, e));
         Done(e);
     }
 
-    static GameObject Skill(string kind, string field)
+    static GameObject Skill(string kind, string field, GameObject owner)
     {
-        GameObject s = Template("Enemy/" + kind + "/" + field);
+        // The binglongshou shows and hides its skill effects itself: they are its own children, not shared prefabs.
+        GameObject s = kind == "binglongshou" ? Scenes.Child(owner, field) : Template("Enemy/" + kind + "/" + field);
         GameObject hit = Scenes.Child(s, "Sword");
         hit.AddComponent<Sword>();
         hit.AddComponent<BoxCollider>().isTrigger = true;

@@ -218,6 +218,31 @@ public class EnemyTests
         Play.NoErrors();
     }
 
+    // Each binglongshou shows and hides its own skill effects: after one dies, the other's skill 2 still hits.
+    [Fact]
+    public void TheSecondBinglongshouCastsItsSkillAfterTheFirstDies()
+    {
+        PlayerLogicManager player = Fight(1, 3);
+        EnemyController first = Reach("binglongshou", EnemyStatic.EnemyType.JUNIOR);
+        BinglongshouAction second = null;
+        for (int i = 0; i < 300 && second == null; i++, Step())
+            second = (BinglongshouAction)Enemies().FirstOrDefault(x => x.name == "binglongshou(Clone)" && x != first);
+        first.HitPoint = 0;
+        Step(200);
+        Assert.False(first.gameObject.activeSelf);
+        second.HitPoint = second._hitPointMax * 0.3f;
+        player.transform.position = second.transform.position + new Vector3(0, 0, -2);
+        Sword sword = null;
+        for (int i = 0; i < 300 && sword == null; i++)
+        {
+            player.HitPoint = player.HitPointMax;
+            Step();
+            sword = second.skill2.GetComponentInChildren<Sword>();
+        }
+        Assert.Equal(2 * second.damage, sword.Damage);
+        Play.NoErrors();
+    }
+
     // The bingyichong's bomb leaves its hand, lands ahead of it and bursts there: the hunter within 2 is hurt.
     [Fact]
     public void TheBingyichongsBombLandsAheadAndHurtsWithinItsRadius()
