@@ -35,6 +35,18 @@ public class EnemyTests
         }
     }
 
+    // Frames, the hunter kept at full health, until `found` gives an object or `frames` have run.
+    static T StepUntil<T>(int frames, System.Func<T> found) where T : Object
+    {
+        T t = null;
+        for (int i = 0; i < frames && (t = found()) == null; i++)
+        {
+            PlayerLogicManager.Instance().HitPoint = PlayerLogicManager.Instance().HitPointMax;
+            Step();
+        }
+        return t;
+    }
+
     static List<EnemyController> Enemies()
     {
         return EngineHost.Roots.Select(g => g.GetComponent<EnemyController>()).Where(e => e != null).ToList();
@@ -232,13 +244,7 @@ public class EnemyTests
         Assert.False(first.gameObject.activeSelf);
         second.HitPoint = second._hitPointMax * 0.3f;
         player.transform.position = second.transform.position + new Vector3(0, 0, -2);
-        Sword sword = null;
-        for (int i = 0; i < 300 && sword == null; i++)
-        {
-            player.HitPoint = player.HitPointMax;
-            Step();
-            sword = second.skill2.GetComponentInChildren<Sword>();
-        }
+        Sword sword = StepUntil(300, () => second.skill2.GetComponentInChildren<Sword>());
         Assert.Equal(2 * second.damage, sword.Damage);
         Play.NoErrors();
     }
@@ -249,13 +255,7 @@ public class EnemyTests
     {
         PlayerLogicManager player = Fight(1, 1);
         EnemyController e = Reach("bingyichong", EnemyStatic.EnemyType.NORMAL);
-        GameObject bomb = null;
-        for (int i = 0; i < 900 && bomb == null; i++)
-        {
-            player.HitPoint = player.HitPointMax;
-            Step();
-            bomb = GameObject.Find("bomb(Clone)");
-        }
+        StepUntil(900, () => GameObject.Find("bomb(Clone)"));
         Vector3 from = e.transform.position;
         e.gameObject.SetActive(false);
         player.transform.position = new Vector3(100, 0, 100);
