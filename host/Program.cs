@@ -51,7 +51,7 @@ public static class Commands
             }
         }
         catch (NotFound e) { EngineHost.Print("no object " + e.Message); return true; }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException)
         {
             EngineHost.Print(Help);
             return true;
