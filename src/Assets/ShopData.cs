@@ -119,7 +119,7 @@ public class ShopData : MonoBehaviour
   {
     TJO.PlayerDictionary["1"].SetField("KillCount",new JSONObject(killcount));
     QueryUpdateDoc("Player", TJO.PlayerDictionary);
-    if(killcount>1)
+    if(killcount>=1)
       AchievementFirstblood();
     if(killcount>=100)
       AchievementImProfessional();
@@ -999,6 +999,7 @@ public class ShopData : MonoBehaviour
           item.Value.SetField("GunLevel", new JSONObject(idql));
         }
       }
+      QueryUpdateDoc("PlayerGun",TJO.PlayerGunDictionary);
     }
   }
   internal void BuyCrystal(string wid)
@@ -1547,7 +1548,7 @@ public class ShopData : MonoBehaviour
       string path = Application.streamingAssetsPath + "/" + filename;
       debugmsg += "asset path is: "+path;
       WWW www = new WWW(path);
-      Download(www);
+      while (!www.isDone) { }
       contents = www.bytes;
 
       if(contents != null){

@@ -54,6 +54,7 @@ namespace UnityEngine
     {
         public readonly string error;
         public readonly byte[] bytes = new byte[0];
+        public bool isDone { get { return true; } }   // the file is read at once, in the constructor
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;

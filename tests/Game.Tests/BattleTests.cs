@@ -107,6 +107,7 @@ public class BattleTests
         EngineHost.Step(2);
         Assert.Contains(4, ShopData.Instance.GetUnlockFloorByGateID(1));
         Assert.Equal(kills, ShopData.Instance.GetKilledCount());
+        Assert.Equal(kills, SceneManager.EnemyKillCount);   // the pooled enemies destroyed with the battle count no kill
         Assert.Equal(1, ShopData.TJO.AchievementDictionary["3"].GetField("IsGotIt").n);   // Firstblood
         Assert.Equal(3, PlayerPrefs.GetInt("FreeCoin"));
         Assert.True(Commands.Find("Tab5").GetComponent<UIPanelTab>().Value);

@@ -169,6 +169,10 @@ public class EnemyTests
         Assert.Equal(220f, e.HitPoint);
         Assert.True(e._animationTarget.IsPlaying("knock_back"));
         Assert.Equal("2", combos.Text);
+        for (int i = 0; i < 6; i++) Shoot(e, 1);   // 8 numbers at once: the pool of 5 grows by 3
+        Step(40);
+        for (int i = 0; i < 6; i++) Shoot(e, 1);   // once they have gone, the grown pool serves as many again
+        Assert.Equal(8, Commands.Find("BloodDropManager").transform.childCount);
         Play.NoErrors();
     }
 
@@ -215,8 +219,10 @@ public class EnemyTests
     public void AHitBinglongshouFightsOn()
     {
         PlayerLogicManager player = Fight(1, 3);
+        ((GameObject)Resources.Load("Enemy/binglongshou")).GetComponent<EnemyController>().enemyBirthEffect = null;   // a prefab with no birth effect
         EnemyController e = Reach("binglongshou", EnemyStatic.EnemyType.JUNIOR);
         Assert.NotNull(e);
+        Assert.NotNull(e.GetComponentInChildren<EZBloodBar>());
         player.transform.position = e.transform.position + new Vector3(0, 0, -8);
         Shoot(e, 10);
         float nearest = 8;
@@ -246,6 +252,40 @@ public class EnemyTests
         player.transform.position = second.transform.position + new Vector3(0, 0, -2);
         Sword sword = StepUntil(300, () => second.skill2.GetComponentInChildren<Sword>());
         Assert.Equal(2 * second.damage, sword.Damage);
+        Play.NoErrors();
+    }
+
+    // The huangyuanjushou boss (S2G5), wounded, summons one spider at a time; its death puts out its live orb, not the prefab.
+    [Fact]
+    public void TheHuangyuanjushouSummonsOneSpiderAtATimeAndItsDeathEndsItsOrb()
+    {
+        PlayerLogicManager player = Fight(2, 5);
+        EnemyController boss = Reach("huangyuanjushou", EnemyStatic.EnemyType.BOSS);
+        boss.HitPoint = boss._hitPointMax * 0.15f;
+        player.transform.position = boss.transform.position + new Vector3(0, 0, -3);
+        System.Func<int> spiders = () => Enemies().Count(x => x._hitPointMax == 100000);
+        StepUntil(600, () => spiders() > 0 ? boss : null);
+        StepUntil(90, () => (EnemyController)null);
+        Assert.Equal(1, spiders());
+        GameObject orb = StepUntil(900, () => GameObject.Find("zhuizongqiu(Clone)"));
+        boss.HitPoint = 0;
+        Step(2);
+        Assert.False(orb.activeSelf);
+        GameObject prefab = (GameObject)typeof(HuangyuanjushouAction).GetField("zhuizongqiu").GetValue(boss);
+        Assert.True(prefab.activeSelf);
+        Play.NoErrors();
+    }
+
+    // The huangyuanliulangzhe boss (S2G1) raises its shield; when it dies the shield goes with it.
+    [Fact]
+    public void TheHuangyuanliulangzhesShieldGoesWhenItDies()
+    {
+        Fight(2, 1);
+        EnemyController boss = Reach("huangyuanliulangzhe", EnemyStatic.EnemyType.BOSS);
+        Assert.NotNull(StepUntil(300, () => boss.transform.Find("bosshudun(Clone)")));
+        boss.HitPoint = 0;
+        for (int i = 0; i < 300 && boss.gameObject.activeSelf; i++) Step();
+        Assert.Null(boss.transform.Find("bosshudun(Clone)"));
         Play.NoErrors();
     }
 

@@ -66,6 +66,8 @@ public class TablesTests
     public void SecondStartLoadsTheSavedTablesWithTheChangedRows()
     {
         ShopData.Instance.SaveKilledEmeny(2);   // saves Player (KillCount) and Achievement (Firstblood, row 3)
+        ShopData.Instance.BuyGun("2");
+        ShopData.Instance.BuyGun("2");   // an owned gun bought again: its level goes up in PlayerGun
         string saved = Dump();
         Fresh.Engine();
         EngineHost.SetDataFolder(dir);

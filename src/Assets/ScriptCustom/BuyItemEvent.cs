@@ -303,7 +303,7 @@ public class BuyItemEvent : MonoBehaviour
 				if (LblCount.text.Contains ("Own:")) {
 						LblCount.Text = "Own:" + (StringToInt (LblCount.text.Replace ("Own:", string.Empty)) + 1);
 				} else {
-						int count = StringToInt (LblCount.text);
+						int count = LblCount.text == string.Empty ? 0 : StringToInt (LblCount.text);
 						if (count == 0)
 								count = 1;
 						LblCount.Text = (count + 1).ToString ();

@@ -83,6 +83,8 @@ public class GunCD : MonoBehaviour {
                 currentNumMask -= recoverSpeed;
                 if (currentNumMask <= 0) {
                     isFull = true;
+                    currentNumMask = 0;
+                    cdMask.TruncateTop(currentNumMask);
                     return;
                 }
                 cdMask.TruncateTop(currentNumMask);

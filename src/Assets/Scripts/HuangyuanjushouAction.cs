@@ -24,6 +24,8 @@ public class HuangyuanjushouAction : EnemyController {
 	private const string ACTION_LAUGH 		= "laugh";
 
 	private int duyeshouCount;
+	private GameObject _paoxiao;
+	private GameObject _zhuizongqiu;
 
 	private float _skill1Counter=16;	
 	private float _skill2Counter=12;	
@@ -42,6 +44,7 @@ public class HuangyuanjushouAction : EnemyController {
 		if (_hitPoint <= 0 && _enemyState != EnemyStatic.EState.DIE) {
 			_player._target = null;
 			hasduyeshou = false;
+			duyeshouCount = 0;
 			_skill1Counter=16;	
 			_skill2Counter=12;	
 			_skill3Counter=11;	
@@ -103,7 +106,7 @@ public class HuangyuanjushouAction : EnemyController {
 							//技能
 							ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
 							//实现呯的技能
-							GameObject _dropedweapons =(GameObject)Instantiate(paoxiao,paoxiaoPos.position,paoxiaoPos.rotation);
+							GameObject _dropedweapons = _paoxiao =(GameObject)Instantiate(paoxiao,paoxiaoPos.position,paoxiaoPos.rotation);
 							//找到子物体 Sword
 							Sword[] swords = _dropedweapons.GetComponentsInChildren<Sword>();
 							for (int i=0;i<swords.Length;i++) {
@@ -122,7 +125,7 @@ public class HuangyuanjushouAction : EnemyController {
 							_skill5Counter=15;
 							//技能
 							ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
-							GameObject _dropedweapons =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
+							GameObject _dropedweapons = _zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
 							return;
 						}
 
@@ -135,14 +138,13 @@ public class HuangyuanjushouAction : EnemyController {
 						_skill5Counter=30;
 						//技能
 						ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
-						GameObject _dropedweapons =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
+						GameObject _dropedweapons = _zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
 						return;
 					}
 					
-					if (_hitPoint<_hitPointMax*0.2f&& duyeshouCount<4) {
+					if (_hitPoint<_hitPointMax*0.2f&& duyeshouCount<4 && _skill4Counter<0) {
 						CallDuYeShou();
 						_skill4Counter=5;
-						duyeshouCount++;
 					}
 					if (_skill2Counter<0 && v0.magnitude <= _skillDistance) {
 						_enemyAction = ACTION_SKILL2_01;
@@ -205,7 +207,7 @@ public class HuangyuanjushouAction : EnemyController {
 						//技能
 						ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
 						//实现呯的技能
-						GameObject _dropedweapons =(GameObject)Instantiate(paoxiao,paoxiaoPos.position,paoxiaoPos.rotation);
+						GameObject _dropedweapons = _paoxiao =(GameObject)Instantiate(paoxiao,paoxiaoPos.position,paoxiaoPos.rotation);
 						//找到子物体 Sword
 						Sword[] swords = _dropedweapons.GetComponentsInChildren<Sword>();
 						for (int i=0;i<swords.Length;i++) {
@@ -224,7 +226,7 @@ public class HuangyuanjushouAction : EnemyController {
 						_skill5Counter=15;
 						//技能
 						ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
-						GameObject _dropedweapons =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
+						GameObject _dropedweapons = _zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
 						return;
 					}
 					
@@ -234,14 +236,13 @@ public class HuangyuanjushouAction : EnemyController {
 					_skill5Counter=30;
 					//技能
 					ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
-					GameObject _dropedweapons =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
+					GameObject _dropedweapons = _zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
 					return;
 				}
 				
-				if (_hitPoint<_hitPointMax*0.2f&& duyeshouCount<4) {
+				if (_hitPoint<_hitPointMax*0.2f&& duyeshouCount<4 && _skill4Counter<0) {
 					CallDuYeShou();
 					_skill4Counter=5;
-					duyeshouCount++;
 				}
 				if (_skill2Counter<0 && v1.magnitude <= _skillDistance) {
 					_enemyAction = ACTION_SKILL2_01;
@@ -326,8 +327,8 @@ public class HuangyuanjushouAction : EnemyController {
 			break;
 		case EnemyStatic.EState.DIE:
 			if (gameObject.layer != EnemyStatic.NONE_COLLIDE_WITH_PLAYER) {
-				paoxiao.SetActive(false);
-				zhuizongqiu.SetActive(false);
+				if (_paoxiao) _paoxiao.SetActive(false);
+				if (_zhuizongqiu) _zhuizongqiu.SetActive(false);
 				gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 				if (_myType==EnemyStatic.EnemyType.BOSS) {
 					Time.timeScale =0.3f;

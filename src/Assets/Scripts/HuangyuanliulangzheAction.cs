@@ -39,7 +39,6 @@ public class HuangyuanliulangzheAction : EnemyController
             {
 
                 _player._target = null;
-                liulanghudun = null;
                 hashudun = false;
 
                 _skillCounter = 8f;
@@ -487,7 +486,7 @@ public class HuangyuanliulangzheAction : EnemyController
             case EnemyStatic.EState.ATTACK:
                 if (_myOtherType == EnemyStatic.EnemyOtherType.ONE)
                 {
-                    if (!AniIsPlaying(ACTION_ATTACK))
+                    if (!AniIsPlaying(ACTION_ATTACK) && !AniIsPlaying(ACTION_ATTACK2))
                     {
                         ChangeState(EnemyStatic.EState.IDLE, "idle");
                     }

@@ -14,6 +14,9 @@ public class SlowBuildingMoving : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
+        if (buiding1.transform.localPosition.x < left1) {
+            buiding1.transform.localPosition = new Vector3(positionx,-148.08f,350);
+        }
         if (buiding2.transform.localPosition.x < left) {
             buiding2.transform.localPosition = new Vector3(positionx,-148.08f,350);
         }

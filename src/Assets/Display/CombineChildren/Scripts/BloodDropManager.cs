@@ -47,7 +47,7 @@ public class BloodDropManager : MonoBehaviour
 		{
 				Transform trans = null;
 				int checkIndex = -1;
-				for (int i = 0; i < initBDNum; i++) {
+				for (int i = 0; i < bdList.Count; i++) {
 						trans = bdList [i];
 						if (!trans.gameObject.activeSelf) {
 								checkIndex = i;

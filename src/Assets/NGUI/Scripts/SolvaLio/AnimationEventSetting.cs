@@ -16,7 +16,7 @@ public class AnimationEventSetting : MonoBehaviour {
 			return;
 		}
 		
-		GameObject parent = transform.parent.gameObject;
+		GameObject parent = transform.parent != null ? transform.parent.gameObject : null;
 		
 		if(parent != null)
 		{

@@ -22,7 +22,7 @@ public class AutoDrop : MonoBehaviour
 		speed.y = Physics.gravity.y;
 		if(!controller.isGrounded)
 		{
-			controller.Move(speed);
+			controller.Move(speed * Time.deltaTime);
 		}
 	}
 }

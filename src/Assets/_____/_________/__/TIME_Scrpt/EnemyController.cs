@@ -84,7 +84,7 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
     protected Transform playerTransorm;
     public Transform _offset;
     protected float _offsetDistance;
-    protected Color _hurtColor = new Color(255, 0, 0);
+    protected Color _hurtColor = new Color(1, 0, 0);
     protected Vector3 _enemymovement = Vector3.zero;
     protected float _knockbackXISHU = 1;
     protected float _throwbackXISHU = 1;
@@ -267,10 +267,12 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
             case EnemyStatic.EnemyType.JUNIOR:
                 bloodBarId = 1;
                 ThisTransform.localScale *= 1.3f;
-                GameObject effects1 = Instantiate(enemyBirthEffect, ThisTransform.position + new Vector3(0,-20,0),Quaternion.identity) as GameObject;
-                effects1.transform.parent = ThisTransform;
-                effects1.transform.localPosition = Vector3.zero;
-                Destroy(effects1, 3);
+                if (enemyBirthEffect != null) {
+                    GameObject effects1 = Instantiate(enemyBirthEffect, ThisTransform.position + new Vector3(0,-20,0),Quaternion.identity) as GameObject;
+                    effects1.transform.parent = ThisTransform;
+                    effects1.transform.localPosition = Vector3.zero;
+                    Destroy(effects1, 3);
+                }
                 if (ThisTransform.name == "baozoushou(Clone)") {
                     _onHurtMaterial.mainTexture = Resources.Load("jingyingbaozoushou") as Texture;
                 } else if (ThisTransform.name == "bingdongshouhujushou(Clone)") {
@@ -385,8 +387,12 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
 
     private void OnDestroy() {
         _player = null;
+        if (!gameObject.activeSelf) {
+            return;//已回池的怪, OnDied 已经计过数
+        }
 
-        SceneManager.EnemyKillCount ++;
+        if (_hitPoint <= 0f)
+            SceneManager.EnemyKillCount ++;
         emt._curentEnemyCount --;
         if (emt._curentEnemyCount == 0) {
             emt.resetNumbers();
