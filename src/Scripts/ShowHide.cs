@@ -27,14 +27,14 @@ public class ShowHide : MonoBehaviour {
             time += Time.deltaTime;
             if (hideaction == true) {
                 AlphaValue -= 0.02f;
-                if (AlphaValue > 1) {
-                    AlphaValue = 1;
+                if (AlphaValue < 0) {
+                    AlphaValue = 0;
                     hideaction = false;
                 }
             }
             if (showaction == true) {
                 AlphaValue += 0.1f;
-                if (AlphaValue < 0) {
+                if (AlphaValue > 1) {
                     AlphaValue = 1;
                     showaction = false;
                 }

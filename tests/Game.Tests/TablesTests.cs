@@ -71,6 +71,7 @@ public class TablesTests
         string saved = Dump();
         Fresh.Engine();
         EngineHost.SetDataFolder(dir);
+        File.Delete(Path.Combine(dir, "Tutorial"));   // a table that the save lacks (a later one) is installed again
         Assert.NotNull(ShopData.Instance);
         Assert.Equal(2, ShopData.Instance.GetKilledCount());
         Assert.Equal(1, ShopData.TJO.AchievementDictionary["3"].GetField("IsGotIt").n);

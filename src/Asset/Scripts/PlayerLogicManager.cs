@@ -604,6 +604,7 @@ public class PlayerLogicManager : IObjectEW, IAnimationEventReceiver
         if (_hitPoint <= 0)
         {
             StopShoot();
+            StopAttack();
             GameGlobal.isPlayerDied = true;
             SetState(StanceState(LState.STATE_DIE), LAction.ACTION_ATTACK_0);
         }

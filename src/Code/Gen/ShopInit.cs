@@ -363,7 +363,8 @@ public class ShopInit : MonoBehaviour {
             neww.Weapon = wModel;
             if (neww.PlayerLeftHand != null)
             {
-                GameObject wLModel = Instantiate(Resources.Load("Weapon/" + weaponName +"_left")) as GameObject;
+                Object wLResource = Resources.Load("Weapon/" + weaponName +"_left");
+                GameObject wLModel = wLResource != null ? Instantiate(wLResource) as GameObject : null;
                 if (wLModel != null)
                 {
                     wLModel.transform.parent = neww.PlayerLeftHand.transform;

@@ -35,6 +35,7 @@ public class DoorInScene : MonoBehaviour
                 GameObject CameraInScene = GameObject.FindWithTag("CameraInScene");
                 CameraInScene.GetComponent<FollowTransform>().targetTransform = PlayerLogicManager.Instance().ThisTransform;
                 Destroy(gameObject);
+                return;
             }
             quanColor.a -= 0.008f;
             planeColor.a -= 0.008f;

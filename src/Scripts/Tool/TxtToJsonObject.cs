@@ -376,7 +376,7 @@ public class TxtToJsonObject : MonoBehaviour
             }
             else
             {
-                return;
+                continue;
             }
         }
     }

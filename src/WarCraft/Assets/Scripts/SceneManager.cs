@@ -895,7 +895,7 @@ public class SceneManager : MonoBehaviour
                     canEnergyInjection = true;
                 }
             }
-            else
+            else if (int.Parse(energyNum.Text) < 99)
             {
                 int diamondcost = 0;
                 if (ShopData.Instance.ConsumeStone(2, out diamondcost, false))
@@ -1015,7 +1015,7 @@ public class SceneManager : MonoBehaviour
                     canBloodInjection = true;
                 }
             }
-            else
+            else if (int.Parse(bloodNum.Text) < 99)
             {
                 int coinCost = 0;
                 if (ShopData.Instance.ConsumeCoin(100, out coinCost, false))

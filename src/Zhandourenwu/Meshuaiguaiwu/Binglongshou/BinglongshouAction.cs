@@ -248,6 +248,10 @@ public class BinglongshouAction : EnemyController
                         return;
                     }
                 }
+                if (v.magnitude <= _attackDistance || _player.HitPoint <= 0f)
+                {
+                    ChangeState(EnemyStatic.EState.IDLE, "idle");
+                }
                 break;
             }
             #endregion
