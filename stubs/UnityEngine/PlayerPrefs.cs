@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        static string File { get { return Application.persistentDataPath == null ? null : Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
+        static string FilePath { get { return Application.persistentDataPath == null ? null : Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static int GetInt(string key) { return GetInt(key, 0); }
@@ -23,15 +23,15 @@ namespace UnityEngine
         static void Set(string key, object value)
         {
             values[key] = value;
-            if (File != null)
-                System.IO.File.WriteAllLines(File, values.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + Esc(kv.Key) + "\t" + Esc(kv.Value.ToString())));
+            if (FilePath != null)
+                File.WriteAllLines(FilePath, values.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + Esc(kv.Key) + "\t" + Esc(kv.Value.ToString())));
         }
         internal static void Clear() { values.Clear(); }
         internal static void Reload()
         {
             values.Clear();
-            if (File == null || !System.IO.File.Exists(File)) return;
-            foreach (string line in System.IO.File.ReadAllLines(File))
+            if (FilePath == null || !File.Exists(FilePath)) return;
+            foreach (string line in File.ReadAllLines(FilePath))
             {
                 string[] p = line.Split('\t');
                 if (p.Length == 3) values[Unesc(p[1])] = p[0] == "i" ? (object)int.Parse(p[2]) : Unesc(p[2]);
