@@ -78,7 +78,7 @@ public static class Scenes
         return items.Length > 0 ? items[0] : null;
     }
 
-    // ---- Loading (gaps §6.3): the persistent singletons first, so that their Start runs before Loading.Start ----
+    // ---- Loading: the persistent singletons first, so that their Start runs before Loading.Start ----
     static void Loading()
     {
         Root("ZCStoreEventHandler").AddComponent<ZCStoreEventHandler>();
@@ -111,7 +111,7 @@ public static class Scenes
         Label(back, "TipRandom").gameObject.AddComponent<TipRandom>().tipstext = new[] { "TIP_1", "TIP_2", "TIP_3" };
     }
 
-    // ---- Shop (gaps §6.4) ----
+    // ---- Shop ----
     static void Shop()
     {
         var uiCamera = Add<Camera>(Root("UICamera"), "Camera");
@@ -282,7 +282,7 @@ public static class Scenes
         fix.MainCamera = uiCamera;
     }
 
-    // ---- HunterSpace (gaps §6.5) ----
+    // ---- HunterSpace ----
     static void HunterSpace()
     {
         Root("SoundManager").AddComponent<SoundManager>().musicList = new BackgroundMusicList   // before SceneManager: its Awake uses SoundManager.Instance
@@ -392,7 +392,7 @@ public static class Scenes
     }
 }
 
-// The prefabs Resources.Load asks for (gaps §5.2, §6.4, §6.5) and the Inspector-only prefabs of the scenes.
+// The prefabs Resources.Load asks for and the Inspector-only prefabs of the scenes.
 public static class Prefabs
 {
     internal static GameObject UpBoost, LanguageItem, Arrow, Coins;
