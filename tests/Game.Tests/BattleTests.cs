@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The battle scene (issue 11), each job run in the host's HunterSpace through its buttons.
+// The battle scene, each job run in the host's HunterSpace through its buttons.
 public class BattleTests
 {
     // The first start fights Scene 1 Gate 1; then the chosen gate, with what `before` buys or sets.

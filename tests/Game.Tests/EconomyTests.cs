@@ -3,7 +3,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-// The shop's economy (issue 7): ShopData with the store that ZCStoreEventHandler starts in Loading.
+// The shop's economy: ShopData with the store that ZCStoreEventHandler starts in Loading.
 public class EconomyTests
 {
     static int Coins() { return StoreInventory.GetItemBalance("currency_coin"); }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Enemies (issue 10): the ten kinds fight in the host's HunterSpace, spawned by SceneManager from the gate tables.
+// Enemies: the ten kinds fight in the host's HunterSpace, spawned by SceneManager from the gate tables.
 public class EnemyTests
 {
     // A fight in the gate, entered as the game does (PlayerPrefs Scene/Gate, then GoFight through Loading).

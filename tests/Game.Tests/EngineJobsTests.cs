@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs of the scripts that need the engine alone (issue 2), each run by the stand-in's frames.
+// Jobs of the scripts that need the engine alone, each run by the stand-in's frames.
 public class EngineJobsTests
 {
     public EngineJobsTests() { Fresh.Engine(); }

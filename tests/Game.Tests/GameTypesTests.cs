@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Behaviours of the game types written for issue 5 that the battle and shop jobs rest on.
+// Behaviours of the game types that the battle and shop jobs rest on.
 public class GameTypesTests
 {
     public GameTypesTests() { Fresh.Engine(); }

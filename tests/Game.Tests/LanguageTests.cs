@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Texts in the player's language and the labels that count or tick (issue 4).
+// Texts in the player's language and the labels that count or tick.
 public class LanguageTests
 {
     public LanguageTests() { Fresh.Engine(); }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The player in battle (issue 9): PlayerLogicManager, its stick and pads, the HUD, through the host's
+// The player in battle: PlayerLogicManager, its stick and pads, the HUD, through the host's
 // HunterSpace scene and player prefab (first start: Scene 1 Gate 1 with the first-fight tutorial).
 public class PlayerTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The shop scene (issue 8): each job run from the host's Shop scene through the shop's own buttons.
+// The shop scene: each job run from the host's Shop scene through the shop's own buttons.
 public class ShopTests
 {
     static GameObject F(string path) { return Commands.Find(path); }

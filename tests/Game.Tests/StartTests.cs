@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The start, the loading screen and the way between scenes (issue 6), through the host's scene builders.
+// The start, the loading screen and the way between scenes, through the host's scene builders.
 public class StartTests
 {
     // Into a scene and through its first frame (its Start).

@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The save tables (issue 3): installed and loaded by the first start, read back from the save by the next one.
+// The save tables: installed and loaded by the first start, read back from the save by the next one.
 public class TablesTests
 {
     readonly string dir;
