@@ -241,12 +241,12 @@ public class ShopData : MonoBehaviour
   {
     int sence = PlayerPrefs.GetInt("Scene");
     int gate = PlayerPrefs.GetInt("Gate");
-    foreach (KeyValuePair<string, JSONObject> pockeystone in TJO.PlayerSpawnPositionDictionary) {
-      if(pockeystone.Value.GetField("Scene").n == sence && pockeystone.Value.GetField("Gate").n == gate ){
+    foreach (KeyValuePair<string, JSONObject> spawn in TJO.PlayerSpawnPositionDictionary) {
+      if(spawn.Value.GetField("Scene").n == sence && spawn.Value.GetField("Gate").n == gate ){
         return new Vector3(
-          float.Parse(pockeystone.Value.GetField("PositionX").str),
-          float.Parse(pockeystone.Value.GetField("PositionY").str),
-          float.Parse(pockeystone.Value.GetField("PositionZ").str)
+          float.Parse(spawn.Value.GetField("PositionX").str),
+          float.Parse(spawn.Value.GetField("PositionY").str),
+          float.Parse(spawn.Value.GetField("PositionZ").str)
         );
       }
     }
@@ -257,19 +257,19 @@ public class ShopData : MonoBehaviour
     MapInfo minfo = new MapInfo();
     int sence = PlayerPrefs.GetInt("Scene");
     int gate = PlayerPrefs.GetInt("Gate");
-    foreach (KeyValuePair<string, JSONObject> pockeystone in TJO.PlayerSpawnPositionDictionary) {
-      if(pockeystone.Value.GetField("Scene").n == sence && pockeystone.Value.GetField("Gate").n == gate ){
+    foreach (KeyValuePair<string, JSONObject> spawn in TJO.PlayerSpawnPositionDictionary) {
+      if(spawn.Value.GetField("Scene").n == sence && spawn.Value.GetField("Gate").n == gate ){
           minfo.PlayerSpawnPos = new Vector3(
-          float.Parse(pockeystone.Value.GetField("PositionX").str),
-          float.Parse(pockeystone.Value.GetField("PositionY").str),
-          float.Parse(pockeystone.Value.GetField("PositionZ").str)
+          float.Parse(spawn.Value.GetField("PositionX").str),
+          float.Parse(spawn.Value.GetField("PositionY").str),
+          float.Parse(spawn.Value.GetField("PositionZ").str)
         );
           minfo.MapPos = new Vector3(
-          float.Parse(pockeystone.Value.GetField("MapPositionX").str),
-          float.Parse(pockeystone.Value.GetField("MapPositionY").str),
-          float.Parse(pockeystone.Value.GetField("MapPositionZ").str)
+          float.Parse(spawn.Value.GetField("MapPositionX").str),
+          float.Parse(spawn.Value.GetField("MapPositionY").str),
+          float.Parse(spawn.Value.GetField("MapPositionZ").str)
         );
-        minfo.Name = pockeystone.Value.GetField("Map").str;
+        minfo.Name = spawn.Value.GetField("Map").str;
       }
     }
     return minfo;
@@ -977,13 +977,13 @@ public class ShopData : MonoBehaviour
   internal void BuyGun(string wid)
   {
     int lv = TJO.GunDictionary[wid].GetField("Level").n;
-    int idql = 0;
+    int ownedLevel = 0;
     foreach (KeyValuePair<string, JSONObject> item in TJO.PlayerGunDictionary) {
       if(item.Value.GetField("PlayerID").n == 1 && item.Value.GetField("GunID").n == int.Parse(wid)){
-        idql = item.Value.GetField("GunLevel").n;
+        ownedLevel = item.Value.GetField("GunLevel").n;
       }
     }
-    if(idql==0){
+    if(ownedLevel==0){
       JSONObject workOne = new JSONObject ();
       int newid = TJO.PlayerGunDictionary.Count+1;
       workOne.AddField("REALID", new JSONObject(newid));
@@ -993,10 +993,10 @@ public class ShopData : MonoBehaviour
       TJO.PlayerGunDictionary.Add(newid.ToString(),workOne);
       QueryUpdateDoc("PlayerGun",TJO.PlayerGunDictionary);
     }else{
-      idql ++;
+      ownedLevel ++;
       foreach (KeyValuePair<string, JSONObject> item in TJO.PlayerGunDictionary) {
         if(item.Value.GetField("GunID").n == int.Parse(wid)){
-          item.Value.SetField("GunLevel", new JSONObject(idql));
+          item.Value.SetField("GunLevel", new JSONObject(ownedLevel));
         }
       }
       QueryUpdateDoc("PlayerGun",TJO.PlayerGunDictionary);
