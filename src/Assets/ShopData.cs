@@ -107,8 +107,7 @@ public class ShopData : MonoBehaviour
   }
   public int GetKilledCount()
   {
-    int num = TJO.PlayerDictionary["1"].GetField("KillCount").n;
-    return num;
+    return TJO.PlayerDictionary["1"].GetField("KillCount").n;
   }
 
   //Achievement
