@@ -388,14 +388,14 @@ public class BuyItemEvent : MonoBehaviour
 				int mstone = 0;
 				int mdamage = 0;
 				if (Buied) {
-						int isSame = 0;
+						int curCount = 0;
 						if (LblCount.text == string.Empty)
-								isSame = 1;
+								curCount = 1;
 						else if (LblCount.text == "Max")
-								isSame = 3;
+								curCount = 3;
 						else
-								isSame = StringToInt (LblCount.text.Replace ("Own:", string.Empty));
-						int nextUpgradeLv = StringToInt (name) + isSame + 1;
+								curCount = StringToInt (LblCount.text.Replace ("Own:", string.Empty));
+						int nextUpgradeLv = StringToInt (name) + curCount + 1;
                         switch (PlayerPrefs.GetInt ("SelectedTab")) {
                         case 0:
                                 ShopInit.Instance.BuyWeapon (name);
