@@ -6,9 +6,9 @@ public class Baoxiangopen : MonoBehaviour
 		public GameObject jinbi;
 		ControlManager cm;
 		Vector3 screenPos = Vector3.zero;
-		float tttt;
+		float rewardTimer;
 		GameObject jiangli;
-		int aa;
+		int coinNum;
 		
 		bool isFirstTimeBrokeBaoxiang = true;
 
@@ -29,7 +29,7 @@ public class Baoxiangopen : MonoBehaviour
 						int xv = Random.Range (0, 100);
 						
 						if (xv < 60) {
-								aa = Random.Range (50, 200) * PlayerPrefs.GetInt ("Gate");
+								coinNum = Random.Range (50, 200) * PlayerPrefs.GetInt ("Gate");
 								jiangli = Resources.Load ("DropMoney") as GameObject;
 						} else if (xv >= 60 && xv < 70) {
 								jiangli = Resources.Load ("huixueyaoUI") as GameObject;
@@ -47,7 +47,7 @@ public class Baoxiangopen : MonoBehaviour
 						
 						transform.GetComponent<BoxCollider> ().isTrigger = false;
 						Destroy (transform.parent.gameObject, 1.88f);
-						tttt = 0.6f;
+						rewardTimer = 0.6f;
 						
 				}
 		}
@@ -55,14 +55,14 @@ public class Baoxiangopen : MonoBehaviour
 		// Update is called once per frame
 		void Update ()
 		{
-				if (tttt > 0)
-						tttt -= Time.deltaTime;
-				else if (tttt < 0) {
-						tttt = 0;
+				if (rewardTimer > 0)
+						rewardTimer -= Time.deltaTime;
+				else if (rewardTimer < 0) {
+						rewardTimer = 0;
 						if (jiangli.name == "DropMoney") {
 								GameObject fj = Instantiate (jiangli, transform.position, Quaternion.identity)as GameObject;
 								DropObject dop = fj.GetComponentInChildren<DropObject> ();
-								dop.CoinNum = aa;
+								dop.CoinNum = coinNum;
 						} else {
 								
 								GameObject fj = Instantiate (jiangli, screenPos, Quaternion.identity)as GameObject;
