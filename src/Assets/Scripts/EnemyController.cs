@@ -179,10 +179,10 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
 
     public void StartAttackCollision() {
         if (_modelRightHandInstance) {
-            _weapon.WeaponLayer = 11;
+            _weapon.WeaponLayer = EnemyStatic.ATTACK_LAYER;
         }
         if (_modelLeftHandInstance) {
-            _weaponLeft.WeaponLayer = 11;
+            _weaponLeft.WeaponLayer = EnemyStatic.ATTACK_LAYER;
         }
     }
 
@@ -198,10 +198,10 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
         this._isInAttacking = false;
 
         if (_modelRightHandInstance) {
-            _weapon.WeaponLayer = 12;
+            _weapon.WeaponLayer = EnemyStatic.NONE_ATTACK_LAYER;
         }
         if (_modelLeftHandInstance) {
-            _weaponLeft.WeaponLayer = 12;
+            _weaponLeft.WeaponLayer = EnemyStatic.NONE_ATTACK_LAYER;
         }
     }
 
@@ -769,10 +769,10 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
         if (iobj.ObjectType == OBJECT_TYPE_EW.OBJ_PLAYER) {
             this._isInAttacking = false;
             if (_modelRightHandInstance) {
-                _weapon.WeaponLayer = 12;
+                _weapon.WeaponLayer = EnemyStatic.NONE_ATTACK_LAYER;
             }
             if (_modelLeftHandInstance) {
-                _weaponLeft.WeaponLayer = 12;
+                _weaponLeft.WeaponLayer = EnemyStatic.NONE_ATTACK_LAYER;
             }
         }
     }

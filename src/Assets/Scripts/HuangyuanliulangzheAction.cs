@@ -213,7 +213,7 @@ public class HuangyuanliulangzheAction : EnemyController
                             {
                                 if (_skillCounter < 0 && dir.magnitude <= _skillDistance)
                                 {
-                                    gameObject.layer = 13;
+                                    gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
                                     _enemyAction = ACTION_SKILL1_01;
                                     _skillCounter = 8f;
                                     ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
@@ -368,7 +368,7 @@ public class HuangyuanliulangzheAction : EnemyController
                         {
                             if (_skillCounter < 0 && dir2.magnitude <= _skillDistance)
                             {
-                                gameObject.layer = 13;
+                                gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
                                 _enemyAction = ACTION_SKILL1_01;
                                 _skillCounter = 8f;
                                 ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
@@ -446,9 +446,9 @@ public class HuangyuanliulangzheAction : EnemyController
 
                 if (!AniIsPlaying(_enemyAction))
                 {
-                    if (gameObject.layer == 13)
+                    if (gameObject.layer == EnemyStatic.NONE_COLLIDE_WITH_PLAYER)
                     {
-                        gameObject.layer = 9;
+                        gameObject.layer = EnemyStatic.ENEMY_LAYER;
                     }
                     if (_enemyAction == ACTION_SKILL2_01)
                     {
@@ -509,9 +509,9 @@ public class HuangyuanliulangzheAction : EnemyController
 
                 break;
             case EnemyStatic.EState.DIE:
-                if (gameObject.layer != 13)
+                if (gameObject.layer != EnemyStatic.NONE_COLLIDE_WITH_PLAYER)
                 {
-                    gameObject.layer = 13;
+                    gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 
 
 

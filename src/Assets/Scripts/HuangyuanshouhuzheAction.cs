@@ -388,9 +388,9 @@ public class HuangyuanshouhuzheAction : EnemyController
 
                 break;
             case EnemyStatic.EState.DIE:
-                if (gameObject.layer != 13)
+                if (gameObject.layer != EnemyStatic.NONE_COLLIDE_WITH_PLAYER)
                 {
-                    gameObject.layer = 13;
+                    gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 
 
 

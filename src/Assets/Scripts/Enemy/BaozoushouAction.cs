@@ -435,9 +435,9 @@ public class BaozoushouAction : EnemyController
 			}
 			break;
 		case EnemyStatic.EState.DIE:
-			if(gameObject.layer!=13)
+			if(gameObject.layer!=EnemyStatic.NONE_COLLIDE_WITH_PLAYER)
 			{
-				gameObject.layer = 13;
+				gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 				guangzhu_bullt.SetActive(false);
 				if(_myType==EnemyStatic.EnemyType.BOSS)
 				{

@@ -295,9 +295,9 @@ public class BingdongshouhujushouAction : EnemyController
 			}
 			break;
 		case EnemyStatic.EState.DIE:
-			if(gameObject.layer!=13)
+			if(gameObject.layer!=EnemyStatic.NONE_COLLIDE_WITH_PLAYER)
 			{
-				gameObject.layer = 13;
+				gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 				if(_myType==EnemyStatic.EnemyType.BOSS)
 				{
 					Time.timeScale = 0.3f;
