@@ -560,7 +560,7 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
 
                     PlayerLogicManager player = sword.Owner as PlayerLogicManager;
 
-                    if ((int)attacker._effectType < (int)Attacker.EffectType.SWORD_SKILL1_ATTACK) {
+                    if (attacker._effectType < Attacker.EffectType.SWORD_SKILL1_ATTACK) {
                          player.HitEnemy(false);
                     } else {
                         player.HitEnemy(true);

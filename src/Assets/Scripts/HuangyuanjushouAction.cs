@@ -125,7 +125,7 @@ public class HuangyuanjushouAction : EnemyController {
 							_skill5Counter=15;
 							//技能
 							ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
-							GameObject _dropedweapons = _zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
+							_zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
 							return;
 						}
 
@@ -138,7 +138,7 @@ public class HuangyuanjushouAction : EnemyController {
 						_skill5Counter=30;
 						//技能
 						ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
-						GameObject _dropedweapons = _zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
+						_zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
 						return;
 					}
 					
@@ -226,7 +226,7 @@ public class HuangyuanjushouAction : EnemyController {
 						_skill5Counter=15;
 						//技能
 						ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
-						GameObject _dropedweapons = _zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
+						_zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
 						return;
 					}
 					
@@ -236,7 +236,7 @@ public class HuangyuanjushouAction : EnemyController {
 					_skill5Counter=30;
 					//技能
 					ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
-					GameObject _dropedweapons = _zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
+					_zhuizongqiu =(GameObject)Instantiate(zhuizongqiu,ThisTransform.position +new Vector3(0,2,2) ,Quaternion.identity);
 					return;
 				}
 				

@@ -44,7 +44,7 @@ public class Arrow : MonoBehaviour {
 		Vector3 enemyScreen = _mainCamera.WorldToScreenPoint(enemy.position + centerOffset);
 		if(enemyScreen.x < -screenOffset || enemyScreen.x > Screen.width + screenOffset || enemyScreen.y < -screenOffset || enemyScreen.y > Screen.height + screenOffset)
 		{
-			((AutoSpriteControlBase)arrowSprite).Hide(false);
+			arrowSprite.Hide(false);
 			
 			Vector3 playerScreen = _mainCamera.WorldToScreenPoint(playerTransorm.position);
 			
@@ -142,7 +142,7 @@ public class Arrow : MonoBehaviour {
 		}
 		else
 		{
-			((AutoSpriteControlBase)arrowSprite).Hide(true);
+			arrowSprite.Hide(true);
 		}	
 	}
 	
