@@ -76,8 +76,8 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
     protected float _fadeinTime = 1;
 
     protected NavMeshAgent man;
-    protected SceneManager emt;
-    protected Combos com;
+    protected SceneManager sceneManager;
+    protected Combos combos;
     protected float _timeCounter;
     protected bool _isCounterDown = true;
     protected PlayerLogicManager _player;
@@ -217,8 +217,8 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
 
         Awake();
 
-        emt = SceneManager.Instance();
-        com = Combos.Instance();
+        sceneManager = SceneManager.Instance();
+        combos = Combos.Instance();
 
         man = gameObject.GetComponent<NavMeshAgent>();
         _character = (CharacterController)(GetComponent(typeof(CharacterController)));
@@ -371,9 +371,9 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
         if (_hitPoint <= 0f)
             SceneManager.EnemyKillCount ++;
 
-        emt._curentEnemyCount --;
-        if (emt._curentEnemyCount == 0) {
-            emt.resetNumbers();
+        sceneManager._curentEnemyCount --;
+        if (sceneManager._curentEnemyCount == 0) {
+            sceneManager.resetNumbers();
         }
 
         if(bloodBar != null) {
@@ -393,9 +393,9 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
 
         if (_hitPoint <= 0f)
             SceneManager.EnemyKillCount ++;
-        emt._curentEnemyCount --;
-        if (emt._curentEnemyCount == 0) {
-            emt.resetNumbers();
+        sceneManager._curentEnemyCount --;
+        if (sceneManager._curentEnemyCount == 0) {
+            sceneManager.resetNumbers();
         }
 
         if (bloodBar != null) {
@@ -566,7 +566,7 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
                         player.HitEnemy(true);
                     }
 
-                    com.ChangeCombos();//检查是否需要更新Combos
+                    combos.ChangeCombos();//检查是否需要更新Combos
 
                     float inDamage;
                     if (this.hasHUDUN == true) {
@@ -800,12 +800,12 @@ public class EnemyController : IObjectEW,IAnimationEventReceiver {
         }else if (_myType == EnemyStatic.EnemyType.JUNIOR) {
             transform.localScale *= 0.76923f;
         }
-        transform.parent = emt.SceneManagerTransform;//同时改变了enemy的坐标,瞬移
+        transform.parent = sceneManager.SceneManagerTransform;//同时改变了enemy的坐标,瞬移
         transform.localPosition = Vector3.zero;
         this._canChangeState = true;
         this._enemyState = EnemyStatic.EState.IDLE;
         transform.gameObject.SetActive(false);
-        emt.AddEnemyInAllEnemys(this);
+        sceneManager.AddEnemyInAllEnemys(this);
     }
 
     IEnumerator HideIt(GameObject target, float Hidetime) {

@@ -367,7 +367,7 @@ public class HuangyuanjushouAction : EnemyController {
 		character._idleDistance = 1000;
 		character._hitPoint =character._hitPointMax = 100000;
 		character.damage = 115;
-		emt._curentEnemyCount++;
+		sceneManager._curentEnemyCount++;
 		duyeshouCount++;
 	}
 }
