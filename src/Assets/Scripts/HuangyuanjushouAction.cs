@@ -152,11 +152,11 @@ public class HuangyuanjushouAction : EnemyController {
 						//技能
 						ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
 						//实现台阶的技能
-						GameObject temp =(GameObject) Instantiate(zadi,ThisTransform.position,ThisTransform.rotation);
-						Destroy(temp,4.5f);
-						GameObject temp2 = (GameObject)Instantiate(xuqishou,xuqipos.position,Quaternion.identity);
-						temp2.transform.parent = xuqipos;
-						Destroy(temp2,2.5f);						
+						GameObject zadiClone =(GameObject) Instantiate(zadi,ThisTransform.position,ThisTransform.rotation);
+						Destroy(zadiClone,4.5f);
+						GameObject xuqishouClone = (GameObject)Instantiate(xuqishou,xuqipos.position,Quaternion.identity);
+						xuqishouClone.transform.parent = xuqipos;
+						Destroy(xuqishouClone,2.5f);						
 						return;
 						
 					}
@@ -250,11 +250,11 @@ public class HuangyuanjushouAction : EnemyController {
 					//技能
 					ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
 					//实现台阶的技能
-					GameObject temp =(GameObject) Instantiate(zadi,ThisTransform.position,ThisTransform.rotation);
-					Destroy(temp,4.5f);
-					GameObject temp2 = (GameObject)Instantiate(xuqishou,xuqipos.position,Quaternion.identity);
-					temp2.transform.parent = xuqipos;
-					Destroy(temp2,2.5f);						
+					GameObject zadiClone =(GameObject) Instantiate(zadi,ThisTransform.position,ThisTransform.rotation);
+					Destroy(zadiClone,4.5f);
+					GameObject xuqishouClone = (GameObject)Instantiate(xuqishou,xuqipos.position,Quaternion.identity);
+					xuqishouClone.transform.parent = xuqipos;
+					Destroy(xuqishouClone,2.5f);						
 					return;
 					
 				}
