@@ -81,7 +81,7 @@ public class SceneManager : MonoBehaviour
 
     GameObject MAP;
     MapInfo mapinfo;
-    GameObject mmaappee;
+    GameObject mapInstance;
     private int _enemyWaves;
     List<Monster>[] monsters;
 
@@ -149,7 +149,7 @@ public class SceneManager : MonoBehaviour
         GameGlobal.isPlayerDied = false;
 
         MAP=Resources.Load(mapinfo.Name) as GameObject;
-        mmaappee = Instantiate(MAP, mapinfo.MapPos, MAP.transform.rotation) as GameObject;
+        mapInstance = Instantiate(MAP, mapinfo.MapPos, MAP.transform.rotation) as GameObject;
         IsMoneyTip = false;
 
         GameGlobal.currentSceneName = "HunterSpace";
@@ -336,7 +336,7 @@ public class SceneManager : MonoBehaviour
         _nowWave += 1;
         int currentScene = PlayerPrefs.GetInt("Scene");
         int currentGate = PlayerPrefs.GetInt("Gate");
-        if (mmaappee!= null)
+        if (mapInstance!= null)
         {
             switch (currentScene)
             {
@@ -364,7 +364,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 5)
                             {
-                                GameObject g5 = mmaappee.transform.FindChild("S1G3W56").gameObject;
+                                GameObject g5 = mapInstance.transform.FindChild("S1G3W56").gameObject;
                                 cameraFollow.targetTransform = g5.transform;
                                 DoorInScene g5D = g5.GetComponent<DoorInScene>();
                                 g5.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -382,7 +382,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 3)
                             {
-                                GameObject g3 = mmaappee.transform.FindChild("S1G4W34").gameObject;
+                                GameObject g3 = mapInstance.transform.FindChild("S1G4W34").gameObject;
                                 cameraFollow.targetTransform = g3.transform;
                                 DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                 g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -395,7 +395,7 @@ public class SceneManager : MonoBehaviour
                                 waitTime = 1f;
                                 if (_nowWave == 6)
                                 {
-                                    GameObject g6 = mmaappee.transform.FindChild("S1G5W67").gameObject;
+                                    GameObject g6 = mapInstance.transform.FindChild("S1G5W67").gameObject;
                                     cameraFollow.targetTransform = g6.transform;
                                     DoorInScene g6D = g6.GetComponent<DoorInScene>();
                                     g6.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -404,7 +404,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 2)
                             {
-                                GameObject g2 = mmaappee.transform.FindChild("S1G5W23").gameObject;
+                                GameObject g2 = mapInstance.transform.FindChild("S1G5W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
                                 DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -422,7 +422,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 2)
                             {
-                                GameObject g2 = mmaappee.transform.FindChild("S1G6W23").gameObject;
+                                GameObject g2 = mapInstance.transform.FindChild("S1G6W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
                                 DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -436,7 +436,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 2)
                             {
-                                GameObject g2 = mmaappee.transform.FindChild("S1G7W23").gameObject;
+                                GameObject g2 = mapInstance.transform.FindChild("S1G7W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
                                 DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -444,7 +444,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 7)
                             {
-                                GameObject g7 = mmaappee.transform.FindChild("S1G7W78").gameObject;
+                                GameObject g7 = mapInstance.transform.FindChild("S1G7W78").gameObject;
                                 cameraFollow.targetTransform = g7.transform;
 
                                 DoorInScene g7D = g7.GetComponent<DoorInScene>();
@@ -459,7 +459,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 2)
                             {
-                                GameObject g2 = mmaappee.transform.FindChild("S1G8W23").gameObject;
+                                GameObject g2 = mapInstance.transform.FindChild("S1G8W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
                                 DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -467,7 +467,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 6)
                             {
-                                GameObject g6 = mmaappee.transform.FindChild("S1G8W67").gameObject;
+                                GameObject g6 = mapInstance.transform.FindChild("S1G8W67").gameObject;
                                 cameraFollow.targetTransform = g6.transform;
                                 DoorInScene g6D = g6.GetComponent<DoorInScene>();
                                 g6.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -475,7 +475,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 7)
                             {
-                                GameObject g7 = mmaappee.transform.FindChild("S1G8W78").gameObject;
+                                GameObject g7 = mapInstance.transform.FindChild("S1G8W78").gameObject;
                                 cameraFollow.targetTransform = g7.transform;
 
                                 DoorInScene g7D = g7.GetComponent<DoorInScene>();
@@ -494,7 +494,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 6)
                             {
-                                GameObject g6 = mmaappee.transform.FindChild("S1G9W67").gameObject;
+                                GameObject g6 = mapInstance.transform.FindChild("S1G9W67").gameObject;
                                 cameraFollow.targetTransform = g6.transform;
                                 DoorInScene g6D = g6.GetComponent<DoorInScene>();
                                 g6.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -508,7 +508,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if(_nowWave==4)
                             {
-                                GameObject g4 = mmaappee.transform.FindChild("S1G10W45").gameObject;
+                                GameObject g4 = mapInstance.transform.FindChild("S1G10W45").gameObject;
                                 cameraFollow.targetTransform = g4.transform;
                                 DoorInScene g4D = g4.GetComponent<DoorInScene>();
                                 g4.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -537,7 +537,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 3)
                             {
-                                GameObject g3 = mmaappee.transform.FindChild("S2G2W34").gameObject;
+                                GameObject g3 = mapInstance.transform.FindChild("S2G2W34").gameObject;
                                 cameraFollow.targetTransform = g3.transform;
                                 DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                 g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -550,7 +550,7 @@ public class SceneManager : MonoBehaviour
                                 waitTime = 1f;
                                 if (_nowWave == 3)
                                 {
-                                    GameObject g3 = mmaappee.transform.FindChild("S2G3W34").gameObject;
+                                    GameObject g3 = mapInstance.transform.FindChild("S2G3W34").gameObject;
                                     cameraFollow.targetTransform = g3.transform;
                                     DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                     g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -564,7 +564,7 @@ public class SceneManager : MonoBehaviour
                                 waitTime = 1f;
                                 if (_nowWave == 5)
                                 {
-                                    GameObject g5 = mmaappee.transform.FindChild("S2G4W56").gameObject;
+                                    GameObject g5 = mapInstance.transform.FindChild("S2G4W56").gameObject;
                                     cameraFollow.targetTransform = g5.transform;
                                     DoorInScene g35D = g5.GetComponent<DoorInScene>();
                                     g5.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -573,7 +573,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 3)
                             {
-                                GameObject g3 = mmaappee.transform.FindChild("S2G4W34").gameObject;
+                                GameObject g3 = mapInstance.transform.FindChild("S2G4W34").gameObject;
                                 cameraFollow.targetTransform = g3.transform;
                                 DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                 g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -586,7 +586,7 @@ public class SceneManager : MonoBehaviour
                                 waitTime = 1f;
                                 if (_nowWave == 4)
                                 {
-                                    GameObject g4 = mmaappee.transform.FindChild("S2G5W45").gameObject;
+                                    GameObject g4 = mapInstance.transform.FindChild("S2G5W45").gameObject;
                                     cameraFollow.targetTransform = g4.transform;
                                     DoorInScene g4D = g4.GetComponent<DoorInScene>();
                                     g4.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -595,7 +595,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 3)
                             {
-                                GameObject g3 = mmaappee.transform.FindChild("S2G5W34").gameObject;
+                                GameObject g3 = mapInstance.transform.FindChild("S2G5W34").gameObject;
                                 cameraFollow.targetTransform = g3.transform;
                                 DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                 g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -609,7 +609,7 @@ public class SceneManager : MonoBehaviour
 
                                 if (_nowWave == 1)
                                 {
-                                    GameObject g1 = mmaappee.transform.FindChild("S2G6W12").gameObject;
+                                    GameObject g1 = mapInstance.transform.FindChild("S2G6W12").gameObject;
                                     cameraFollow.targetTransform = g1.transform;
                                     DoorInScene g1D = g1.GetComponent<DoorInScene>();
                                     g1.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -619,7 +619,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if(_nowWave ==2)
                             {
-                                GameObject g2 = mmaappee.transform.FindChild("S2G6W23").gameObject;
+                                GameObject g2 = mapInstance.transform.FindChild("S2G6W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
                                 DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -637,7 +637,7 @@ public class SceneManager : MonoBehaviour
                             }
                             else if (_nowWave == 4)
                             {
-                                GameObject g4 = mmaappee.transform.FindChild("S2G7W45").gameObject;
+                                GameObject g4 = mapInstance.transform.FindChild("S2G7W45").gameObject;
                                 cameraFollow.targetTransform = g4.transform;
                                 DoorInScene g4D = g4.GetComponent<DoorInScene>();
                                 g4.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
@@ -657,7 +657,7 @@ public class SceneManager : MonoBehaviour
                                 waitTime = 1f;
                                 if (_nowWave == 3)
                                 {
-                                    GameObject g3 = mmaappee.transform.FindChild("S2G9W34").gameObject;
+                                    GameObject g3 = mapInstance.transform.FindChild("S2G9W34").gameObject;
                                     cameraFollow.targetTransform = g3.transform;
                                     DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                     g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
