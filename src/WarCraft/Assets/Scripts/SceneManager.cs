@@ -805,7 +805,7 @@ public class SceneManager : MonoBehaviour
             enemyO = ee.gameObject;
             enemyO.transform.parent = null;
             enemyO.transform.position = new Vector3(m.PositionX, m.PositionY, m.PositionZ);
-            enemyO.gameObject.layer = 9;
+            enemyO.gameObject.layer = EnemyStatic.ENEMY_LAYER;
         }
         else
         {
