@@ -387,9 +387,9 @@ public class TxtToJsonObject : MonoBehaviour
     private void ParseUserProperties(string props, Dictionary<string, JSONObject> result)
     {
         result.Clear();
-        string dew = DecodeString(props);
-        dew = StringToBase32String(dew);
-        string[] rowArray = dew.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);//将表格以行分开
+        string decoded = DecodeString(props);
+        decoded = Base64StringToString(decoded);
+        string[] rowArray = decoded.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);//将表格以行分开
         for (int i = 0; i < rowArray.Length; i++)
         {
             JSONObject tempJosn = new JSONObject();
@@ -448,7 +448,7 @@ public class TxtToJsonObject : MonoBehaviour
     /// <summary>
     /// Base64流字符串转换成比特流
     /// </summary>
-    private string StringToBase32String(string value)
+    private string Base64StringToString(string value)
     {
         byte[] bty = Convert.FromBase64String(value);
         return System.Text.Encoding.UTF8.GetString(bty);
