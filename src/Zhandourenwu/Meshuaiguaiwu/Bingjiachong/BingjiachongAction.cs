@@ -203,9 +203,9 @@ public class BingjiachongAction : EnemyController
                 {
                     shadow.SetActive(false);
                 }
-                if (base.gameObject.layer != 13)
+                if (base.gameObject.layer != EnemyStatic.NONE_COLLIDE_WITH_PLAYER)
                 {
-                    base.gameObject.layer = 13;
+                    base.gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 
                     if (_myType == EnemyStatic.EnemyType.BOSS)
                     {

@@ -311,7 +311,7 @@ public class BinglongshouAction : EnemyController
             #region DIE
             case EnemyStatic.EState.DIE:
             {
-                if (base.gameObject.layer != 13)
+                if (base.gameObject.layer != EnemyStatic.NONE_COLLIDE_WITH_PLAYER)
                 {
                     if (skillEffect1 != null)
                     {
@@ -326,7 +326,7 @@ public class BinglongshouAction : EnemyController
                         skillEffect3.SetActive(false);
                     }
 
-                    base.gameObject.layer = 13;
+                    base.gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 
                     if (_myType == EnemyStatic.EnemyType.BOSS)
                     {

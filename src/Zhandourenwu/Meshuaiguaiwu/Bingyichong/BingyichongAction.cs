@@ -256,9 +256,9 @@ public class BingyichongAction : EnemyController
             #region DIE
             case EnemyStatic.EState.DIE:
                 {
-                    if (base.gameObject.layer != 13)
+                    if (base.gameObject.layer != EnemyStatic.NONE_COLLIDE_WITH_PLAYER)
                     {
-                        base.gameObject.layer = 13;
+                        base.gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 
                         if (_myType == EnemyStatic.EnemyType.BOSS)
                         {

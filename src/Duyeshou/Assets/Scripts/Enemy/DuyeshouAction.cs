@@ -509,8 +509,8 @@ public class DuyeshouAction : EnemyController {
 			break;
 			
 		case EnemyStatic.EState.DIE:
-			if(gameObject.layer != 13){
-				gameObject.layer = 13;
+			if(gameObject.layer != EnemyStatic.NONE_COLLIDE_WITH_PLAYER){
+				gameObject.layer = EnemyStatic.NONE_COLLIDE_WITH_PLAYER;
 				GameObject penxue = Instantiate(siwangpenxue, penxuepos.position, penxuepos.rotation) as GameObject;
 				penxue.transform.parent = penxuepos;
 				Destroy(penxue, 8.0f);
