@@ -2,20 +2,20 @@ using UnityEngine;
 
 public class HudunFollowPlayer : MonoBehaviour {
 
-    private PlayerLogicManager plmm;
+    private PlayerLogicManager player;
 
     void Start() 
     {
-        plmm = PlayerLogicManager.Instance();
+        player = PlayerLogicManager.Instance();
     }
 
 	// Update is called once per frame
 	void Update () {
-        transform.position = plmm.ThisTransform.position;
+        transform.position = player.ThisTransform.position;
 	}
 
     void OnDestroy() 
     {
-        plmm = null;
+        player = null;
     }
 }

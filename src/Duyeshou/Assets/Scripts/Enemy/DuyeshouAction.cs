@@ -167,9 +167,9 @@ public class DuyeshouAction : EnemyController {
 								ChangeState( EnemyStatic.EState.SKILL, _enemyAction);
 								// 火球对象出现
 								huoqiua = Instantiate(huoqiu, penshePos.position, penshePos.rotation) as GameObject;
-								Sword[] sss = huoqiua.GetComponentsInChildren<Sword>();
-								for(int i = 0; i < sss.Length; i++){
-									sss[i]._attackerOwner = this;
+								Sword[] swords = huoqiua.GetComponentsInChildren<Sword>();
+								for(int i = 0; i < swords.Length; i++){
+									swords[i]._attackerOwner = this;
 								}
 								huoqiua.transform.parent = penshePos;
 								Destroy(huoqiua, 3.0f);
@@ -214,9 +214,9 @@ public class DuyeshouAction : EnemyController {
 								ChangeState( EnemyStatic.EState.SKILL, _enemyAction);
 								// 火球对象出现
 								huoqiua = Instantiate(huoqiu, penshePos.position, penshePos.rotation) as GameObject;
-								Sword[] sss = huoqiua.GetComponentsInChildren<Sword>();
-								for(int i = 0; i < sss.Length; i++){
-									sss[i]._attackerOwner = this;
+								Sword[] swords = huoqiua.GetComponentsInChildren<Sword>();
+								for(int i = 0; i < swords.Length; i++){
+									swords[i]._attackerOwner = this;
 								}
 								huoqiua.transform.parent = penshePos;
 								Destroy(huoqiua, 3.0f);
@@ -314,9 +314,9 @@ public class DuyeshouAction : EnemyController {
 							ChangeState( EnemyStatic.EState.SKILL, _enemyAction);
 							// 火球对象出现
 							huoqiua = Instantiate(huoqiu, penshePos.position, penshePos.rotation) as GameObject;
-							Sword[] haha = huoqiua.GetComponentsInChildren<Sword>();
-							for(int i = 0; i < haha.Length; i++){
-								haha[i]._attackerOwner = this;
+							Sword[] swords = huoqiua.GetComponentsInChildren<Sword>();
+							for(int i = 0; i < swords.Length; i++){
+								swords[i]._attackerOwner = this;
 							}
 							huoqiua.transform.parent = penshePos;
 							Destroy(huoqiua, 3.0f);
@@ -360,9 +360,9 @@ public class DuyeshouAction : EnemyController {
 							ChangeState( EnemyStatic.EState.SKILL, _enemyAction);
 							// 火球对象出现
 							huoqiua = Instantiate(huoqiu, penshePos.position, penshePos.rotation) as GameObject;
-							Sword[] haha = huoqiua.GetComponentsInChildren<Sword>();
-							for(int i = 0; i < haha.Length; i++){
-								haha[i]._attackerOwner = this;
+							Sword[] swords = huoqiua.GetComponentsInChildren<Sword>();
+							for(int i = 0; i < swords.Length; i++){
+								swords[i]._attackerOwner = this;
 							}
 							huoqiua.transform.parent = penshePos;
 							Destroy(huoqiua, 3.0f);
@@ -479,10 +479,10 @@ public class DuyeshouAction : EnemyController {
 				}else if(_enemyAction == ACTION_SKILL4_01){
 					// 再实例话出一个 随着动画移动的脚本 & 是组动画
 					GameObject jiedun = Instantiate(duyeqiu_san, huixueshifa.position, ThisTransform.rotation) as GameObject;
-					Sword[] sss = jiedun.GetComponentsInChildren<Sword>();
-					for(int i = 0; i < sss.Length; i++){
-						sss[i]._attackerOwner = this;
-						sss[i]._damage = 300.0f;
+					Sword[] swords = jiedun.GetComponentsInChildren<Sword>();
+					for(int i = 0; i < swords.Length; i++){
+						swords[i]._attackerOwner = this;
+						swords[i]._damage = 300.0f;
 					}
 					Destroy(jiedun, 5.0f);
 					
@@ -492,9 +492,9 @@ public class DuyeshouAction : EnemyController {
 					// 表现出喷射的状态
 					GameObject jiedun = Instantiate(huoyanpenquan, ThisTransform.position + 2.0f * ThisTransform.forward, ThisTransform.rotation) as GameObject;
 					jiedun.GetComponent<duyeshouhuoyanpenquan>().aw = this;
-					Sword[] sss = jiedun.GetComponentsInChildren<Sword>();
-					for(int i = 0; i < sss.Length; i++){
-						sss[i]._attackerOwner = this;
+					Sword[] swords = jiedun.GetComponentsInChildren<Sword>();
+					for(int i = 0; i < swords.Length; i++){
+						swords[i]._attackerOwner = this;
 					}
 					Destroy(jiedun, 5.0f);
 					
