@@ -728,7 +728,7 @@ public class ClickOnMe : MonoBehaviour
                 ShopData.Instance.AddOncePowerBar(1);
                 LblPowerBar.Text = ShopData.Instance.GetPowerBarNum().ToString();
                 //添加消耗性品仓内
-                LoadedCart[3] = 0;
+                LoadedCart[(int)ShopItem.PowerUps] = 0;
             }
 
         }
@@ -744,7 +744,7 @@ public class ClickOnMe : MonoBehaviour
                 LblEnergyBar.Text = ShopData.Instance.GetEnergyBarNum().ToString();
                 //添加消耗性品仓内
 
-                LoadedCart[3] = 0;
+                LoadedCart[(int)ShopItem.PowerUps] = 0;
             }
 
         }
@@ -760,7 +760,7 @@ public class ClickOnMe : MonoBehaviour
                 LblHealthBar.Text = ShopData.Instance.GetHealthBarNum().ToString();
                 //添加消耗性品仓内
 
-                LoadedCart[3] = 0;
+                LoadedCart[(int)ShopItem.PowerUps] = 0;
             }
 
         }
@@ -805,7 +805,7 @@ public class ClickOnMe : MonoBehaviour
         //如果列表已经载入了，则返回不重新加载
         if (LoadedCart[(int)itemtype] == 1)
         {
-            if (itemtype == 0)
+            if (itemtype == ShopItem.Weapons)
             {
                 ShopInit.Instance.ShowWeaponInHand(); //显示武器
             }
