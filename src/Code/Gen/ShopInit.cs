@@ -574,11 +574,11 @@ public class ShopInit : MonoBehaviour {
             {
                 case 0:
                     Instance.SoundWeapnOn.Play();
-                    ReSetPlayerModel((int)((AutoSpriteControlBase)TryItem.btnBuy).data, TryItem.IndexName);
+                    ReSetPlayerModel((int)TryItem.btnBuy.data, TryItem.IndexName);
                     break;
                 case 1:
                     Instance.SoundGunOn.Play();
-                    ReSetPlayerGunModel((int)((AutoSpriteControlBase)TryItem.btnBuy).data, TryItem.IndexName);
+                    ReSetPlayerGunModel((int)TryItem.btnBuy.data, TryItem.IndexName);
                     break;
                 case 3:
                     Skin.mainTexture = Resources.Load("Skin/" + TryItem.name) as Texture;
