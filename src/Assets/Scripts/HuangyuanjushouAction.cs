@@ -106,15 +106,15 @@ public class HuangyuanjushouAction : EnemyController {
 							//技能
 							ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
 							//实现呯的技能
-							GameObject _dropedweapons = _paoxiao =(GameObject)Instantiate(paoxiao,paoxiaoPos.position,paoxiaoPos.rotation);
+							GameObject paoxiaoClone = _paoxiao =(GameObject)Instantiate(paoxiao,paoxiaoPos.position,paoxiaoPos.rotation);
 							//找到子物体 Sword
-							Sword[] swords = _dropedweapons.GetComponentsInChildren<Sword>();
+							Sword[] swords = paoxiaoClone.GetComponentsInChildren<Sword>();
 							for (int i=0;i<swords.Length;i++) {
 								swords[i]._attackerOwner = this;
 								swords[i].Damage = 300;
 							}
-							_dropedweapons.transform.parent = paoxiaoPos;
-							Destroy(_dropedweapons,5.0f);
+							paoxiaoClone.transform.parent = paoxiaoPos;
+							Destroy(paoxiaoClone,5.0f);
 							
 							return;
 
@@ -165,11 +165,11 @@ public class HuangyuanjushouAction : EnemyController {
 
 						_enemyAction = ACTION_SKILL1_01;
 						_skill1Counter = 16;//t特效时长+动作时长-1 技能冷却时间
-						GameObject _dropedweapons =(GameObject)Instantiate(sanlianzhan,Vector3.zero,Quaternion.identity);
-						_dropedweapons.transform.parent = ThisTransform;
-						_dropedweapons.transform.localPosition = Vector3.zero;
-						_dropedweapons.transform.localRotation = Quaternion.identity;
-						Destroy(_dropedweapons,7);
+						GameObject sanlianzhanClone =(GameObject)Instantiate(sanlianzhan,Vector3.zero,Quaternion.identity);
+						sanlianzhanClone.transform.parent = ThisTransform;
+						sanlianzhanClone.transform.localPosition = Vector3.zero;
+						sanlianzhanClone.transform.localRotation = Quaternion.identity;
+						Destroy(sanlianzhanClone,7);
 						ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
 						return;
 					}
@@ -207,15 +207,15 @@ public class HuangyuanjushouAction : EnemyController {
 						//技能
 						ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
 						//实现呯的技能
-						GameObject _dropedweapons = _paoxiao =(GameObject)Instantiate(paoxiao,paoxiaoPos.position,paoxiaoPos.rotation);
+						GameObject paoxiaoClone = _paoxiao =(GameObject)Instantiate(paoxiao,paoxiaoPos.position,paoxiaoPos.rotation);
 						//找到子物体 Sword
-						Sword[] swords = _dropedweapons.GetComponentsInChildren<Sword>();
+						Sword[] swords = paoxiaoClone.GetComponentsInChildren<Sword>();
 						for (int i=0;i<swords.Length;i++) {
 							swords[i]._attackerOwner = this;
 							swords[i].Damage = 300; //根据动作进行确定敌人的伤害
 						}
-						_dropedweapons.transform.parent = paoxiaoPos;
-						Destroy(_dropedweapons,5.0f);
+						paoxiaoClone.transform.parent = paoxiaoPos;
+						Destroy(paoxiaoClone,5.0f);
 						
 						return;
 						
@@ -262,11 +262,11 @@ public class HuangyuanjushouAction : EnemyController {
 				if (_skill1Counter<0 && v1.magnitude <= _skillDistance) {
 					_enemyAction = ACTION_SKILL1_01;
 					_skill1Counter = 16;//t特效时长+动作时长-1 技能冷却时间
-					GameObject _dropedweapons =(GameObject)Instantiate(sanlianzhan,Vector3.zero,Quaternion.identity);
-					_dropedweapons.transform.parent = ThisTransform;
-					_dropedweapons.transform.localPosition = Vector3.zero;
-					_dropedweapons.transform.localRotation = Quaternion.identity;
-					Destroy(_dropedweapons,7);
+					GameObject sanlianzhanClone =(GameObject)Instantiate(sanlianzhan,Vector3.zero,Quaternion.identity);
+					sanlianzhanClone.transform.parent = ThisTransform;
+					sanlianzhanClone.transform.localPosition = Vector3.zero;
+					sanlianzhanClone.transform.localRotation = Quaternion.identity;
+					Destroy(sanlianzhanClone,7);
 					ChangeState(EnemyStatic.EState.SKILL, _enemyAction);
 					return;
 				}
