@@ -365,7 +365,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g5 = mapInstance.transform.FindChild("S1G3W56").gameObject;
                                 cameraFollow.targetTransform = g5.transform;
-                                DoorInScene g5D = g5.GetComponent<DoorInScene>();
                                 g5.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -383,7 +382,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g3 = mapInstance.transform.FindChild("S1G4W34").gameObject;
                                 cameraFollow.targetTransform = g3.transform;
-                                DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                 g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -396,7 +394,6 @@ public class SceneManager : MonoBehaviour
                                 {
                                     GameObject g6 = mapInstance.transform.FindChild("S1G5W67").gameObject;
                                     cameraFollow.targetTransform = g6.transform;
-                                    DoorInScene g6D = g6.GetComponent<DoorInScene>();
                                     g6.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                     waitTime = 2f;
                                 }
@@ -405,7 +402,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g2 = mapInstance.transform.FindChild("S1G5W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
-                                DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -423,7 +419,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g2 = mapInstance.transform.FindChild("S1G6W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
-                                DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -437,7 +432,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g2 = mapInstance.transform.FindChild("S1G7W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
-                                DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -446,7 +440,6 @@ public class SceneManager : MonoBehaviour
                                 GameObject g7 = mapInstance.transform.FindChild("S1G7W78").gameObject;
                                 cameraFollow.targetTransform = g7.transform;
 
-                                DoorInScene g7D = g7.GetComponent<DoorInScene>();
                                 g7.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -460,7 +453,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g2 = mapInstance.transform.FindChild("S1G8W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
-                                DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -468,7 +460,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g6 = mapInstance.transform.FindChild("S1G8W67").gameObject;
                                 cameraFollow.targetTransform = g6.transform;
-                                DoorInScene g6D = g6.GetComponent<DoorInScene>();
                                 g6.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -477,7 +468,6 @@ public class SceneManager : MonoBehaviour
                                 GameObject g7 = mapInstance.transform.FindChild("S1G8W78").gameObject;
                                 cameraFollow.targetTransform = g7.transform;
 
-                                DoorInScene g7D = g7.GetComponent<DoorInScene>();
                                 g7.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -495,7 +485,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g6 = mapInstance.transform.FindChild("S1G9W67").gameObject;
                                 cameraFollow.targetTransform = g6.transform;
-                                DoorInScene g6D = g6.GetComponent<DoorInScene>();
                                 g6.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -509,7 +498,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g4 = mapInstance.transform.FindChild("S1G10W45").gameObject;
                                 cameraFollow.targetTransform = g4.transform;
-                                DoorInScene g4D = g4.GetComponent<DoorInScene>();
                                 g4.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -538,7 +526,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g3 = mapInstance.transform.FindChild("S2G2W34").gameObject;
                                 cameraFollow.targetTransform = g3.transform;
-                                DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                 g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -551,7 +538,6 @@ public class SceneManager : MonoBehaviour
                                 {
                                     GameObject g3 = mapInstance.transform.FindChild("S2G3W34").gameObject;
                                     cameraFollow.targetTransform = g3.transform;
-                                    DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                     g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                     waitTime = 2f;
                                 }
@@ -565,7 +551,6 @@ public class SceneManager : MonoBehaviour
                                 {
                                     GameObject g5 = mapInstance.transform.FindChild("S2G4W56").gameObject;
                                     cameraFollow.targetTransform = g5.transform;
-                                    DoorInScene g35D = g5.GetComponent<DoorInScene>();
                                     g5.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                     waitTime = 2f;
                                 }
@@ -574,7 +559,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g3 = mapInstance.transform.FindChild("S2G4W34").gameObject;
                                 cameraFollow.targetTransform = g3.transform;
-                                DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                 g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -587,7 +571,6 @@ public class SceneManager : MonoBehaviour
                                 {
                                     GameObject g4 = mapInstance.transform.FindChild("S2G5W45").gameObject;
                                     cameraFollow.targetTransform = g4.transform;
-                                    DoorInScene g4D = g4.GetComponent<DoorInScene>();
                                     g4.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                     waitTime = 2f;
                                 }
@@ -596,7 +579,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g3 = mapInstance.transform.FindChild("S2G5W34").gameObject;
                                 cameraFollow.targetTransform = g3.transform;
-                                DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                 g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -610,7 +592,6 @@ public class SceneManager : MonoBehaviour
                                 {
                                     GameObject g1 = mapInstance.transform.FindChild("S2G6W12").gameObject;
                                     cameraFollow.targetTransform = g1.transform;
-                                    DoorInScene g1D = g1.GetComponent<DoorInScene>();
                                     g1.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                     waitTime = 2f;
                                 }
@@ -620,7 +601,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g2 = mapInstance.transform.FindChild("S2G6W23").gameObject;
                                 cameraFollow.targetTransform = g2.transform;
-                                DoorInScene g2D = g2.GetComponent<DoorInScene>();
                                 g2.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -638,7 +618,6 @@ public class SceneManager : MonoBehaviour
                             {
                                 GameObject g4 = mapInstance.transform.FindChild("S2G7W45").gameObject;
                                 cameraFollow.targetTransform = g4.transform;
-                                DoorInScene g4D = g4.GetComponent<DoorInScene>();
                                 g4.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                 waitTime = 4f;
                             }
@@ -658,7 +637,6 @@ public class SceneManager : MonoBehaviour
                                 {
                                     GameObject g3 = mapInstance.transform.FindChild("S2G9W34").gameObject;
                                     cameraFollow.targetTransform = g3.transform;
-                                    DoorInScene g3D = g3.GetComponent<DoorInScene>();
                                     g3.GetComponent<DoorInScene>().state = EnemyStatic.DoorState.OPEN;
                                     waitTime = 2f;
                                 }
